@@ -1,0 +1,301 @@
+public class LString {
+
+	// Standard labels
+
+	public static string LANG_ID = "lang_id";
+
+	public static string PLAY="PLAY";                                                          
+	public static string SHOP="SHOP";                                                          
+	public static string SETTINGS="SETTINGS";                                                  
+	public static string CONTINUE="CONTINUE";                                                  
+	public static string RETRY="RETRY";                                                        
+	public static string MENU="MENU";                                                          
+	public static string ON="ON";                                                              
+	public static string OFF="OFF";                                                            
+	public static string BACK="BACK";                                                          
+	public static string ARMOR="ARMOR";                                                        
+	public static string DEFENSE="DEFENSE";                                                    
+	public static string SPEED="SPEED";
+	public static string SPEED_HINT="SPEED_HINT";                                                     
+	public static string DAMAGE="DAMAGE";                                                      
+	public static string WEAPONS="WEAPONS";                                                    
+	public static string MODS="MODS";                                                          
+	public static string SHIELDS="SHIELDS";                                                    
+	public static string VESSEL="VESSEL";                                                      
+	public static string UPGRADE="UPGRADE";                                                    
+	public static string BUY="BUY";                                                            
+	public static string LOCKED="LOCKED";                                                      
+	public static string MAXED="MAXED";                                                        
+	public static string NOT_ENOUGHT_CREDITS="NOT_ENOUGHT_CREDITS";                            
+	public static string TOO_MUCH_TORQUE="TOO_MUCH_TORQUE";                                    
+	public static string TOO_LOW_TORQUE="TOO_LOW_TORQUE";                                      
+	public static string LEVEL="LEVEL";                                                        
+	public static string HANGAR="HANGAR";                                                      
+	public static string ENEMIES_KILLED="ENEMIES_KILLED";                                      
+	public static string ENEMIES_DESTROYED_TOTAL="ENEMIES_DESTROYED_TOTAL";                    
+	public static string BUILDINGS_DESTROYED="BUILDINGS_DESTROYED";                            
+	public static string BUILDINGS_DESTROYED_TOTAL="BUILDINGS_DESTROYED_TOTAL";                
+	public static string CREDITS_COLLECTED="CREDITS_COLLECTED";                                
+	public static string CREDITS_COLLECTED_TOTAL="CREDITS_COLLECTED_TOTAL";                    
+	public static string TOTAL="TOTAL";                                                        
+	public static string LEVEL_CLEARANCE="LEVEL_CLEARANCE";
+	public static string DIRECT_CONTROL="DIRECT_CONTROL"; 
+	public static string RELATIVE_CONTROL="RELATIVE_CONTROL"; 
+	public static string RESULT_SUCCESS="RESULT_SUCCESS";
+	public static string RESULT_FAILED="RESULT_FAILED"; 
+	public static string LOADING="LOADING"; 
+	public static string LOADING_TIP_1="LOADING_TIP_1";
+	public static string LOADING_TIP_2="LOADING_TIP_2";
+	public static string LOADING_TIP_3="LOADING_TIP_3";
+	public static string LOADING_TIP_4="LOADING_TIP_4";
+	public static string LOADING_TIP_5="LOADING_TIP_5";
+	public static string LOADING_TIP_6="LOADING_TIP_6";
+	public static string LOADING_TIP_7="LOADING_TIP_7";
+	public static string LOADING_TIP_8="LOADING_TIP_8";
+	public static string LOADING_TIP_9="LOADING_TIP_9";
+	public static string LOADING_TIP_10="LOADING_TIP_10";
+	public static string LOADING_TIP_11="LOADING_TIP_11";
+	public static string TAP="TAP";
+	public static string SOUND_ON_OFF="SOUND_ON_OFF"; 
+	public static string MUSIC_ON_OFF="MUSIC_ON_OFF"; 
+	public static string NOTIFICATIONS_ON_OFF="NOTIFICATIONS_ON_OFF"; 
+
+	public static string AVENGER="AVENGER";
+	public static string AVENGER_1="AVENGER_1";
+	public static string AVENGER_2="AVENGER_2";
+	public static string AVENGER_3="AVENGER_3";
+	public static string MAXIMUS="MAXIMUS";
+	public static string MAXIMUS_1="MAXIMUS_1";
+	public static string MAXIMUS_2="MAXIMUS_2";
+	public static string MAXIMUS_3="MAXIMUS_3";
+	public static string PROTECTOR="PROTECTOR";
+	public static string PROTECTOR_1="PROTECTOR_1";
+	public static string PROTECTOR_2="PROTECTOR_2";
+	public static string PROTECTOR_3="PROTECTOR_3";
+	public static string HORNET="HORNET";
+	public static string HORNET_1="HORNET_1";
+	public static string HORNET_2="HORNET_2";
+	public static string HORNET_3="HORNET_3";
+
+	public static string ARMOR_COCKPIT="ARMOR_COCKPIT";
+	public static string ARMOR_COCKPIT_1="ARMOR_COCKPIT_1";
+	public static string ARMOR_COCKPIT_2="ARMOR_COCKPIT_2";
+	public static string ARMOR_COCKPIT_3="ARMOR_COCKPIT_3";
+	public static string ARMOR_WINGS="ARMOR_WINGS";
+	public static string ARMOR_WINGS_1="ARMOR_WINGS_1";
+	public static string ARMOR_WINGS_2="ARMOR_WINGS_2";
+	public static string ARMOR_WINGS_3="ARMOR_WINGS_3";
+	public static string ARMOR_ENGINE="ARMOR_ENGINE";
+	public static string ARMOR_ENGINE_1="ARMOR_ENGINE_1";
+	public static string ARMOR_ENGINE_2="ARMOR_ENGINE_2";
+	public static string ARMOR_ENGINE_3="ARMOR_ENGINE_3";
+	public static string ENGINES="ENGINES";
+	public static string ENGINES_1="ENGINES_1";
+	public static string ENGINES_2="ENGINES_2";
+	public static string ENGINES_3="ENGINES_3";
+	
+	public static string SHIELD_FRONT="SHIELD_FRONT";
+	public static string SHIELD_FRONT_1="SHIELD_FRONT_1";
+	public static string SHIELD_FRONT_2="SHIELD_FRONT_2";
+	public static string SHIELD_FRONT_3="SHIELD_FRONT_3";
+	public static string SHIELD_ENGINE="SHIELD_ENGINE";
+	public static string SHIELD_ENGINE_1="SHIELD_ENGINE_1";
+	public static string SHIELD_ENGINE_2="SHIELD_ENGINE_2";
+	public static string SHIELD_ENGINE_3="SHIELD_ENGINE_3";
+	public static string SHIELD_TOP="SHIELD_TOP";
+	public static string SHIELD_TOP_1="SHIELD_TOP_1";
+	public static string SHIELD_TOP_2="SHIELD_TOP_2";
+	public static string SHIELD_TOP_3="SHIELD_TOP_3";
+	
+	public static string MAGNET="MAGNET";
+	public static string MAGNET_1="MAGNET_1";
+	public static string MAGNET_2="MAGNET_2";
+	public static string MAGNET_3="MAGNET_3";
+
+	public static string STORY_1_1="STORY_1_1";
+	public static string STORY_1_2="STORY_1_2";
+	public static string STORY_1_3="STORY_1_3";
+	public static string STORY_2_1="STORY_2_1";
+	public static string STORY_2_2="STORY_2_2";
+	public static string STORY_2_3="STORY_2_3";
+	public static string STORY_3_1="STORY_3_1";
+	public static string STORY_3_2="STORY_3_2";
+	public static string STORY_3_3="STORY_3_3";
+	public static string STORY_4_1="STORY_4_1";
+	public static string STORY_4_2="STORY_4_2";
+	public static string STORY_5_1="STORY_5_1";
+	public static string STORY_5_2="STORY_5_2";
+	public static string STORY_5_3="STORY_5_3";
+	public static string STORY_6_1="STORY_6_1";
+	public static string STORY_6_2="STORY_6_2";
+	public static string STORY_7_1="STORY_7_1";
+	public static string STORY_7_2="STORY_7_2";
+	public static string STORY_7_3="STORY_7_3";
+	public static string STORY_7_4="STORY_7_4";
+	public static string STORY_7_5="STORY_7_5";
+	public static string STORY_8_1="STORY_8_1";
+	public static string STORY_8_2="STORY_8_2";
+	public static string STORY_9_1="STORY_9_1";
+	public static string STORY_9_2="STORY_9_2";
+	public static string STORY_10_1="STORY_10_1";
+	public static string STORY_10_2="STORY_10_2";
+	public static string STORY_10_3="STORY_10_3";
+	public static string STORY_10_4="STORY_10_4";
+	public static string STORY_11_1="STORY_11_1";
+	public static string STORY_11_2="STORY_11_2";
+	public static string STORY_12_1="STORY_12_1";
+	public static string STORY_12_2="STORY_12_2";
+	public static string STORY_12_3="STORY_12_3";
+	public static string STORY_13_1="STORY_13_1";
+	public static string STORY_13_2="STORY_13_2";
+	public static string STORY_13_3="STORY_13_3";
+	public static string STORY_13_4="STORY_13_4";
+	public static string STORY_14_1="STORY_14_1";
+	public static string STORY_14_2="STORY_14_2";
+	public static string STORY_15_1="STORY_15_1";
+	public static string STORY_15_2="STORY_15_2";
+	public static string STORY_16_1="STORY_16_1";
+	public static string STORY_16_2="STORY_16_2";
+	public static string STORY_17_1="STORY_17_1";
+	public static string STORY_17_2="STORY_17_2";
+	public static string STORY_17_3="STORY_17_3";
+	public static string STORY_18_1="STORY_18_1";
+	public static string STORY_18_2="STORY_18_2";
+	public static string STORY_18_3="STORY_18_3";
+	public static string STORY_19_1="STORY_19_1";
+	public static string STORY_19_2="STORY_19_2";
+	public static string STORY_20_1="STORY_20_1";
+	public static string STORY_20_2="STORY_20_2";
+	public static string STORY_20_3="STORY_20_3";
+	public static string STORY_20_4="STORY_20_4";
+	public static string STORY_20_5="STORY_20_5";
+	public static string STORY_20_6="STORY_20_6";
+	public static string STORY_20_7="STORY_20_7";
+
+	public static string TUTORIAL_1_1="TUTORIAL_1_1";
+	public static string TUTORIAL_2_1="TUTORIAL_2_1";
+	public static string TUTORIAL_3_1="TUTORIAL_3_1";
+	public static string TUTORIAL_3_2="TUTORIAL_3_2";
+	public static string TUTORIAL_3_3="TUTORIAL_3_3";
+
+	public static string STORY_EPILOGUE="STORY_EPILOGUE";
+	public static string STORY_GRATULATION_1="STORY_GRATULATION_1";
+	public static string STORY_GRATULATION_2="STORY_GRATULATION_2";
+	public static string STORY_INTRO="STORY_INTRO";
+
+	public static string TUTORIAL_SHOP_1_1="TUTORIAL_SHOP_1_1";
+	public static string TUTORIAL_SHOP_1_2="TUTORIAL_SHOP_1_2";
+	public static string TUTORIAL_SHOP_2_1="TUTORIAL_SHOP_2_1";
+	public static string TUTORIAL_SHOP_3_1="TUTORIAL_SHOP_3_1";
+
+	public static string INSTRUCTIONS_1="INSTRUCTIONS_1";
+	public static string INSTRUCTIONS_2="INSTRUCTIONS_2";
+	public static string INSTRUCTIONS_3="INSTRUCTIONS_3";
+	public static string INSTRUCTIONS_4="INSTRUCTIONS_4";
+	public static string INSTRUCTIONS_5="INSTRUCTIONS_5";
+
+	public static string NAME_GENERAL="NAME_GENERAL";
+	public static string NAME_PILOT="NAME_PILOT";
+	public static string NAME_MIDBOSS="NAME_MIDBOSS";
+	public static string NAME_BOSS="NAME_BOSS";
+
+
+	public static string COIN_DOUBLER="COIN_DOUBLER";
+	public static string COIN_DOUBLER_1="COIN_DOUBLER_1";
+	public static string NOT_AVAILABLE="NOT_AVAILABLE";
+
+	public static string VIDEO_DOUBLE_COINS="VIDEO_DOUBLE_COINS";
+
+	public static string RESTORE_PURCHASES_BTN_TEXT="RESTORE_PURCHASES_BTN_TEXT";
+	public static string RESTORE_PURCHASES_SUCCESS="RESTORE_PURCHASES_SUCCESS";
+	public static string RESTORE_PURCHASES_FAILED="RESTORE_PURCHASES_FAILED";
+	public static string RESTORING_PURCHASES="RESTORING_PURCHASES";
+	public static string NO_CONNECTION="NO_CONNECTION";
+
+	public static string SKIN_BASE_1		="SKIN_BASE_1";
+	public static string SKIN_DALLEFEN_1		="SKIN_DALLEFEN_1";
+	public static string SKIN_BLACK_1		="SKIN_BLACK_1";
+	public static string SKIN_BLUE_1		="SKIN_BLUE_1";
+	public static string SKIN_GREEN_1		="SKIN_GREEN_1";
+	public static string SKIN_ORANGE_1		="SKIN_ORANGE_1";
+	public static string SKIN_RED_1			="SKIN_RED_1";
+	public static string SKIN_VIOLET_1		="SKIN_VIOLET_1";
+	public static string SKIN_WHITE_1		="SKIN_WHITE_1";
+	public static string SKIN_YELLOW_1		="SKIN_YELLOW_1";
+	public static string SKIN_DIGITAL_CAMO_1="SKIN_DIGITAL_CAMO_1";
+	public static string SKIN_DRACO_1		="SKIN_DRACO_1";
+	public static string SKIN_FIRE_1		="SKIN_FIRE_1";
+	public static string SKIN_SKULL_ALIEN_1	="SKIN_SKULL_ALIEN_1";
+	public static string SKIN_SKULL_RAM_1	="SKIN_SKULL_RAM_1";
+	public static string SKIN_SKULL_HUMAN_1	="SKIN_SKULL_HUMAN_1";
+	public static string SKIN_TOXIC_FIRE_1	="SKIN_TOXIC_FIRE_1";
+
+	
+	public static string SKIN_BASE			="SKIN_BASE";
+	public static string SKIN_DALLEFEN		="SKIN_DALLEFEN";
+	public static string SKIN_BLACK			="SKIN_BLACK";
+	public static string SKIN_BLUE			="SKIN_BLUE";
+	public static string SKIN_GREEN			="SKIN_GREEN";
+	public static string SKIN_ORANGE		="SKIN_ORANGE";
+	public static string SKIN_RED			="SKIN_RED";
+	public static string SKIN_VIOLET		="SKIN_VIOLET";
+	public static string SKIN_WHITE			="SKIN_WHITE";
+	public static string SKIN_YELLOW		="SKIN_YELLOW";
+	public static string SKIN_DIGITAL_CAMO	="SKIN_DIGITAL_CAMO";
+	public static string SKIN_DRACO			="SKIN_DRACO";
+	public static string SKIN_FIRE			="SKIN_FIRE";
+	public static string SKIN_SKULL_ALIEN	    ="SKIN_SKULL_ALIEN";
+	public static string SKIN_SKULL_RAM		="SKIN_SKULL_RAM";	  
+	public static string SKIN_SKULL_HUMAN	="SKIN_SKULL_HUMAN";
+	public static string SKIN_TOXIC_FIRE	="SKIN_TOXIC_FIRE";
+
+	public static string EQUIPPED="EQUIPPED";
+	public static string EQUIP="EQUIP";
+
+	public static string VIDEO_ADD_COINS="VIDEO_ADD_COINS";
+	public static string SPECIAL_OFFER="SPECIAL_OFFER";
+	public static string LIMITED_OFFER="LIMITED_OFFER";
+	public static string VALUE="VALUE";
+	public static string ALL_SKINS="ALL_SKINS";
+	public static string EXPIRATES_IN="EXPIRATES_IN";
+	public static string RECRUIT_PACK="RECRUIT_PACK";
+	public static string OFFICER_PACK="OFFICER_PACK";
+	public static string VETERAN_PACK="VETERAN_PACK";
+	public static string WING_COMMANDER_PACK="WING_COMMANDER_PACK";
+	public static string COIN_DOUBLER_DESC="COIN_DOUBLER_DESC";
+	public static string CREDITS_3000="CREDITS_3000";
+	public static string CREDITS_3000_1="CREDITS_3000_1";
+	public static string CREDITS_7000="CREDITS_7000";
+	public static string CREDITS_7000_1="CREDITS_7000_1";
+	public static string CREDITS_25000="CREDITS_25000";
+	public static string CREDITS_25000_1="CREDITS_25000_1";	
+	public static string CREDITS_70000="CREDITS_70000";
+	public static string CREDITS_70000_1="CREDITS_70000_1";	
+	public static string CREDITS="CREDITS";
+	public static string H="H";
+	public static string M="M";
+	public static string S="S";
+
+	public static string NOTIF_TICKER="NOTIF_TICKER";
+	public static string NOTIF_TITLE_1="NOTIF_TITLE_1";
+	public static string NOTIF_BODY_1="NOTIF_BODY_1";
+	public static string NOTIF_TITLE_2="NOTIF_TITLE_2";
+	public static string NOTIF_BODY_2="NOTIF_BODY_2";
+	public static string NOTIF_TICKER_3="NOTIF_TICKER_3";
+	public static string NOTIF_TITLE_3="NOTIF_TITLE_3";
+	public static string NOTIF_BODY_3="NOTIF_BODY_3";
+
+	public static string RATE="RATE";
+	public static string RATE_TITLE="RATE_TITLE";
+	public static string RATE_TEXT="RATE_TEXT";
+	public static string THANK_YOU="THANK_YOU";
+
+	public static string HINT_1="HINT_1";
+	public static string HINT_2="HINT_2";
+	public static string HINT_3="HINT_3";
+	public static string HINT_4="HINT_4";
+	public static string HIN_4_B="HIN_4_b";
+	public static string HINT_5="HINT_5";
+	public static string HINT_6="HINT_6";
+
+}
