@@ -344,7 +344,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
         }
         else
         {
-            return _val * (1 + _percentage / 100f * (X.i.Level + 2 - PlayerData.damageScaleStart));
+            return _val * (1 + _percentage / 100f * (X.i.Level + 2 - _level));
         }
     }
 
@@ -991,7 +991,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
             camScript.EnableMotionBlur(true);
             playerScript.activateTrail(true);
 
-            if ((segmentGenerator.levelEndDialog[segmentGenerator.prefabLevel] > 0) && X.i.Level < 20) showDialog(segmentGenerator.levelEndDialog[X.i.Level]);
+            if (X.i.Level < 20 && segmentGenerator.levelEndDialog[X.i.Level] > 0) showDialog(segmentGenerator.levelEndDialog[X.i.Level]);
 
             yield return new WaitForSeconds(1f);
             while (this.dialog)

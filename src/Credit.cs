@@ -79,7 +79,7 @@ public class Credit : MonoBehaviour
 		StartCoroutine (Show ());
 	}
 
-	void onDisable ()
+	void OnDisable ()
 	{
 		active = false;
 		activeTime = 0;

@@ -53,10 +53,10 @@ public class DialogItem : MonoBehaviour
 		float xOffset1 = nameBg.CurrentSprite.GetBounds ().size.x * nameBg.borderRight;
 		float estWidth = name.GetEstimatedMeshBoundsForString (name.text).size.x;
 		// The name background's width is the text width plus 20 plus both border widths. The name
-		// is then placed that far inward from the background's pivot: to the right for ByLeft, to
+		// is then placed that far inward from the background's pivot: to the right for Left, to
 		// the left otherwise.
 		nameBg.dimensions = new Vector2 (estWidth + 20 + xOffset + xOffset1, nameBg.dimensions.y);
-		if (data.orientation == DialogManager.Orientation.ByLeft) {
+		if (data.orientation == DialogManager.DialogOrientation.Left) {
 			name.transform.position = new Vector3(nameBg.transform.position.x + estWidth*0.5f + xOffset + 20, name.transform.position.y, name.transform.position.z);
 		} else {
 			name.transform.position = new Vector3(nameBg.transform.position.x - estWidth*0.5f - xOffset1 - 20, name.transform.position.y, name.transform.position.z);
@@ -65,7 +65,7 @@ public class DialogItem : MonoBehaviour
 		
 	public void setData(DialogManager.DialogItemData _data) {
 		data = _data;
-		if (data.orientation == DialogManager.Orientation.ByLeft) {
+		if (data.orientation == DialogManager.DialogOrientation.Left) {
 			content.transform.parent = fromLeftAnimation.gameObject.transform;
 			// The Animator object is disabled so nothing plays until animate enables it.
 			fromLeftAnimation.gameObject.SetActive(false);
@@ -83,7 +83,7 @@ public class DialogItem : MonoBehaviour
 		
 	public void animate() {
 		Debug.Log ("animate");
-		if (data.orientation == DialogManager.Orientation.ByLeft) {
+		if (data.orientation == DialogManager.DialogOrientation.Left) {
 			fromLeftAnimation.gameObject.SetActive(true);
 			StartCoroutine(checkForAnimationEnd(fromLeftAnimation.gameObject));			
 		} else {

@@ -6,7 +6,8 @@ public class DoorScript : MonoBehaviour
 	{
 		anim,
 		shoot,
-		fix}
+		fix,
+		passage}
 
 	;
 

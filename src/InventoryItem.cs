@@ -725,7 +725,7 @@ public class InventoryItem : InventoryItemDelegate
                     graphicsRevert = shopListItemParentObject.gameObject.AddComponent<ChangeGraphicsToDIsabled>();
                 }
 
-                graphicsRevert.changeToDisabled(shopListItemParentObject.gameObject, ChangeGraphicsToDIsabled.defaultDisabledColor, true);
+                graphicsRevert.changeToDisabled(shopListItemParentObject.gameObject, ChangeGraphicsToDIsabled.defaultDisabledColor, true, null);
             }
 
             if (_delegate != null) {

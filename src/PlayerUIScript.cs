@@ -161,13 +161,13 @@ public class PlayerUIScript : MonoBehaviour {
 		
 		// Any shield whose equipment slot reports level -1 has its renderer off, but its color is
 		// still written every frame.
-		if(X.getKarciItemLevel(X.EquipItem.Shields_Front) == -1)
+		if(X.getNormeraItemLevel(X.EquipItem.Shields_Front) == -1)
 			shield_sprite.GetComponent<Renderer>().enabled = false;
 			
-		if(X.getKarciItemLevel(X.EquipItem.Shields_Edge) == -1)
+		if(X.getNormeraItemLevel(X.EquipItem.Shields_Edge) == -1)
 			shield_sprite_side.GetComponent<Renderer>().enabled = false;
 			
-		if(X.getKarciItemLevel(X.EquipItem.Shields_Top) == -1)
+		if(X.getNormeraItemLevel(X.EquipItem.Shields_Top) == -1)
 			shield_sprite_top.GetComponent<Renderer>().enabled = false;
 		
 		hpOffset = 40 * ratioW;

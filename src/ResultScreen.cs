@@ -324,7 +324,7 @@ public class ResultScreen : MonoBehaviour {
     {
         result = res;
 
-        if (res == ResultScreenLevelResultTYpe.Ok)
+        if (res != ResultScreenLevelResultTYpe.Failed)
         {
             levelResultTxt.text = LocalizationManager.i.GetText(LString.RESULT_SUCCESS);
             currentBadge = badgeWin;
@@ -520,7 +520,7 @@ public class ResultScreen : MonoBehaviour {
 
         CommonScript.Instance.playSoundUI(clipButtonClick, 1);
 
-        if (result == ResultScreenLevelResultTYpe.Ok)
+        if (result != ResultScreenLevelResultTYpe.Failed)
         {
             Debug.Log("result level " + X.i.Level);
 			if ((PlayerPrefs.GetInt ("ShowRate") == 1 || X.i.Level == 2) && PlayerPrefs.GetInt ("RateShown") == 0) {
@@ -1157,7 +1157,7 @@ public class ResultScreen : MonoBehaviour {
 
     void doubleTheCoins()
     {
-        X.i.karciAddCredits(rewardValue);
+        X.i.normeraAddCredits(rewardValue);
 
         if (X.isSoundOn())
         {

@@ -810,7 +810,7 @@ public class ShopListItem : MonoBehaviour
     private IEnumerator doPlaySoundDelayed(AudioClip sound, float delay)
     {
         yield return new WaitForSeconds(delay);
-        X.playSound(sound);
+        X.playSound(sound, 1);
     }
 
     //--------------ACTIONS-------------------
@@ -980,7 +980,7 @@ public class ShopListItem : MonoBehaviour
             }
         }
 
-        GameObject[] shopItems = this.gameObject.transform.parent.parent.gameObject.GetComponent<ScrollContent>().getShopListItems(ShopScript.currentContainer);
+        List<GameObject> shopItems = this.gameObject.transform.parent.parent.gameObject.GetComponent<ScrollContent>().getShopListItems(ShopScript.currentContainer);
         foreach (GameObject go in shopItems)
         {
             ShopListItem sli = go.GetComponent<ShopListItem>();

@@ -345,7 +345,7 @@ public class cameraScript : MonoBehaviour , GameMenuDelegate {
 							_cmn.setTimeScale(0.1f);
 							
 							if (!gameMenu && !X.i.IsTutorial()) {
-								gameMenu = X.createKarciGameMenu(this);
+								gameMenu = X.createNormeraGameMenu(this);
 							}
 
 						}
@@ -364,7 +364,7 @@ public class cameraScript : MonoBehaviour , GameMenuDelegate {
 					gameMenu.closeGameMenu();
 				} else if (!gameMenuOpened) {
 					if (!gameMenu)  {
-						gameMenu = X.createKarciGameMenu(this);
+						gameMenu = X.createNormeraGameMenu(this);
 						
 					}
 					gameMenu.showSettingsMenu();
@@ -386,7 +386,7 @@ public class cameraScript : MonoBehaviour , GameMenuDelegate {
 	void OnApplicationPause(bool pauseStatus) {
 		if (pauseStatus && !gameMenuOpened && !_cmn.endOfRound  && !_cmn.gameOver) {
 			if (gameMenu == null) { 
-				gameMenu = X.createKarciGameMenu(this);
+				gameMenu = X.createNormeraGameMenu(this);
 			}
 			gameMenu.showSettingsMenu();	
 		}

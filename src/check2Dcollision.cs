@@ -73,7 +73,7 @@ public class check2Dcollision : MonoBehaviour
 			script = GetComponent<EnemyScript>();
 			// Fallbacks are tried in order and the first component found wins.
 			if (script == null) script = GetComponent<CannonScript_1>();
-			else if (script == null) script = _transform.parent.gameObject.GetComponent<LamelScript>();
+			if (script == null && _transform.parent) script = _transform.parent.gameObject.GetComponent<LamelScript>();
 			if (script == null) script = _transform.gameObject.GetComponent<Mine>();
 			if (script == null) script = _transform.gameObject.GetComponent<DestructableBuilding>();
 			if (script == null) script = GetComponent<DestructablePart>();

@@ -66,6 +66,7 @@ public class forceField : MonoBehaviour {
 		terminalAnimation = gameObject.GetComponent<Animation>();
 		// User animation to start terminal
 		terminalAnimation["terminal_start"].speed = -1;
+		sound = gameObject.GetComponents<AudioSource>();
 		sound[0].volume = 0;
 		
 		// Initializing LineRenderer array, looking for linePos objects

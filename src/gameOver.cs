@@ -65,7 +65,7 @@ private CommonScript _cmn;
 		    bgSprite.color = bgColor;
 		    btn_mainMenu.SetActive(true);
 		    btn_continue.SetActive(true);
-		    _cmn.playMusic(GetComponent<AudioSource>());
+		    _cmn.playMusic(GetComponent<AudioSource>(), false);
 		}
 	    }
 	}

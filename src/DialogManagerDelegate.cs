@@ -1,0 +1,4 @@
+public interface DialogManagerDelegate {
+	void dialogShown();
+	void dialogClosed();
+}

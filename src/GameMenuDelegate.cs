@@ -1,0 +1,4 @@
+public interface GameMenuDelegate {
+	void menuOpened();
+	void menuClosed();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface ListDrawable {
+	GameObject getGO();
+	float getWidth();
+	float getHeight();
+}

@@ -1,0 +1,5 @@
+public interface ResultScreenDelegate {
+	void resultScreenContinueClicked();
+	void resultScreenRetryClicked();
+	void resultScreenMenuClicked();
+}

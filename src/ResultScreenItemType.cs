@@ -1,0 +1,5 @@
+public enum ResultScreenItemType {
+	Credits_Collected,
+	Enemies_Killed,
+	Structures_Destroyed
+}

@@ -1,0 +1,5 @@
+public enum ResultScreenLevelResultTYpe {
+	Failed,
+	Ok,
+	Success
+}

@@ -1,0 +1,5 @@
+// Which time scale of CommonScript an effect follows.
+public enum ScaleType {
+	GAME,
+	PLAYER
+}

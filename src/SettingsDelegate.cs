@@ -1,0 +1,5 @@
+public interface SettingsDelegate {
+	void opened();
+	void closed();
+	void valuesChanged();
+}

@@ -1,0 +1,3 @@
+public interface SwipeButtonListDelegate {
+	void listDidSnapToItem(tk2dUIItem item);
+}

@@ -1,0 +1,11 @@
+// Stand-in for Unity IAP's generated GooglePlayTangle (UnityEngine.Purchasing.Security): holds no key.
+namespace UnityEngine.Purchasing.Security
+{
+    public static class GooglePlayTangle
+    {
+        public static byte[] Data()
+        {
+            return new byte[0];
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for Unity's GUITexture (UnityEngine): a screen-space image's texture, tint and pixel rectangle.
+// Nothing is drawn.
+namespace UnityEngine
+{
+    public class GUITexture : Behaviour
+    {
+        public Texture texture;
+        public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+        public Rect pixelInset;
+    }
+}

@@ -1,0 +1,5 @@
+// Stand-in for Unity's NetworkReachability (UnityEngine).
+namespace UnityEngine
+{
+    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Velnotia.Notifications;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class PluginCodeTests
+    {
+        [Fact]
+        public void ColorUtilsGivesSixHexDigits()
+        {
+            Assert.Equal("FF7F00", ColorUtils.ToHtmlStringRGB(new Color(1f, 0.5f, 0f)));
+        }
+
+        [Fact]
+        public void DataHolderPrintsEachNotificationInOrder()
+        {
+            DataHolder holder = new DataHolder();
+            holder.notifications.Add(new NotificationInstance { id = 1, title = "first" });
+            holder.notifications.Add(new NotificationInstance { id = 2, title = "second" });
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(log);
+            try { holder.print(); }
+            finally { Console.SetOut(console); }
+            string text = log.ToString();
+            Assert.True(text.IndexOf("first") >= 0 && text.IndexOf("first") < text.IndexOf("second"), text);
+        }
+    }
+}
