@@ -32,7 +32,12 @@ namespace UnityEngine
             states.Add(new AnimationState { name = newName, clip = clip });
         }
 
-        public bool Play() { return clip != null && Play(clip.name); }
+        // plays the state of the default clip
+        public bool Play()
+        {
+            AnimationState state = clip == null ? null : states.Find(s => s.clip == clip) ?? states.Find(s => s.name == clip.name);
+            return state != null && Play(state.name);
+        }
 
         // plays the named state from its current time and stops the others
         public bool Play(string animation)
