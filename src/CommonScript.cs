@@ -484,6 +484,10 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
         {
             Pool.Instance.addCredit(new Vector2(pos.x, pos.y), CreditType.HP, new Vector2(0, 0));
         }
+        else if (type == BonusType.BONUS_SHIELD)
+        {
+            playerScript.addShield(playerScript.max_shield);
+        }
         else if (type == BonusType.WIN)
         {
             EndRound();

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class Mine : MonoBehaviour, IDamageable<float>
 {
-	public float maxHealth = 60;
+	public float maxHealth = 40;
 
 	private float health;
 	private Vector2 screenPos;
