@@ -383,10 +383,12 @@ namespace Game.Tests
             Assert.Equal(new[] { 0, 0, 1 - (int)control }, new[] { "sounds", "music", "controlStyle" }.Select(key => PlayerPrefs.GetInt(key)));
         }
 
-        [Fact]
-        public void TheLoadingScreenShowsItsTextAndATipThenGoesOn()
+        [Theory]
+        [InlineData(1, "first_scene")]
+        [InlineData(0, "gameScene")] // the tutorial
+        public void TheLoadingScreenShowsItsTextAndATipThenGoesOn(int tutorialLevel, string nextScene)
         {
-            PlayerPrefs.SetInt("tutorialLevel", 1);
+            PlayerPrefs.SetInt("tutorialLevel", tutorialLevel);
             Application.LoadLevelAsync("loading_scene");
             EngineHost.Step(0.02f);
             GameObject root = UiParts.Dormant("loading");
@@ -402,7 +404,7 @@ namespace Game.Tests
             Assert.Equal("loading_scene", Application.loadedLevelName);
 
             Run(0.6f);
-            Assert.Equal("first_scene", Application.loadedLevelName);
+            Assert.Equal(nextScene, Application.loadedLevelName);
             Assert.True(loading == null);
         }
 
