@@ -6,18 +6,20 @@ namespace Game.Tests
 {
     public class TextsTests : TestWorld
     {
-        [Fact]
-        public void TheSystemLanguagePicksTheTextsOfLStrings()
+        [Theory]
+        [InlineData(SystemLanguage.Japanese, "en", "Not enough credits")] // not mapped: English
+        [InlineData(SystemLanguage.German, "de", "Nicht genug Credits")]
+        public void TheSystemLanguagePicksTheTextsOfLStrings(SystemLanguage device, string language, string notEnoughCredits)
         {
-            EngineHost.systemLanguage = SystemLanguage.Japanese; // not mapped: English
+            EngineHost.systemLanguage = device;
             LocalizationManager.i.init(LocalizationManager.GetApplicationSystemLanguage().ToString());
 
-            Assert.Equal("en", LocalizationManager.i.GetCurrentLanguage());
-            Assert.Equal("Not enough credits", LocalizationManager.i.GetText(LString.NOT_ENOUGHT_CREDITS));
+            Assert.Equal(language, LocalizationManager.i.GetCurrentLanguage());
+            Assert.Equal(notEnoughCredits, LocalizationManager.i.GetText(LString.NOT_ENOUGHT_CREDITS));
             Assert.Contains("[x]", LocalizationManager.i.GetText(LString.NOTIF_TITLE_1));
             Assert.Equal("", LocalizationManager.i.GetText("NO_SUCH_TEXT"));
             foreach (FieldInfo id in typeof(LString).GetFields())
-                Assert.NotEqual("", LocalizationManager.i.GetText((string)id.GetValue(null)));
+                Assert.False(string.IsNullOrEmpty(LocalizationManager.i.GetText((string)id.GetValue(null))));
         }
     }
 }
