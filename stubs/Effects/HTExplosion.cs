@@ -1,20 +1,17 @@
 // Stand-in for HTExplosion (an outside sprite-sheet explosion asset): each time its object is
-// activated it plays its frames one after another over its duration (nothing is drawn), then
+// activated it plays over its duration (nothing is drawn), then
 // deactivates the object so the game's explosion pools can take it again.
 using UnityEngine;
 
 public class HTExplosion : MonoBehaviour, Explosion
 {
-    public int frameCount = 16;
     public float duration = 1f;
     public Vector3 size = Vector3.one;
-    public int currentFrame;
     float elapsed;
 
     void OnEnable()
     {
         elapsed = 0f;
-        currentFrame = 0;
     }
 
     void Update()
@@ -23,9 +20,7 @@ public class HTExplosion : MonoBehaviour, Explosion
         if (elapsed >= duration)
         {
             gameObject.SetActive(false);
-            return;
         }
-        currentFrame = (int)(elapsed / duration * frameCount);
     }
 
     public void setSize(Vector3 size)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Camera (UnityEngine): a perspective or orthographic projection through the camera's
+// Stand-in for Unity's Camera (UnityEngine): a perspective projection through the camera's
 // transform and its viewport rect on the screen; main is the enabled camera tagged MainCamera. Nothing is drawn.
 using System;
 using System.Linq;
@@ -10,8 +10,6 @@ namespace UnityEngine
         const float nearClipPlane = 0.3f;
 
         public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public int cullingMask { get; set; } = -1;
         public RenderingPath renderingPath { get; set; } = RenderingPath.UsePlayerSettings;
@@ -29,7 +27,7 @@ namespace UnityEngine
         float Height { get { return rect.height * Screen.height; } }
 
         // half the view's height at the given distance in front of the camera
-        float HalfHeight(float depth) { return orthographic ? orthographicSize : depth * (float)Math.Tan(fieldOfView * Math.PI / 360.0); }
+        float HalfHeight(float depth) { return depth * (float)Math.Tan(fieldOfView * Math.PI / 360.0); }
 
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
@@ -50,7 +48,7 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            return new Ray(origin, orthographic ? transform.forward : origin - transform.position);
+            return new Ray(origin, origin - transform.position);
         }
     }
 }

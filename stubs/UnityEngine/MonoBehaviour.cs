@@ -30,7 +30,6 @@ namespace UnityEngine
 
         public void StopCoroutine(string methodName) { EngineHost.StopCoroutines(this, methodName); }
 
-        public void StopAllCoroutines() { EngineHost.StopCoroutines(this, null); }
 
         public static void print(object message) { Debug.Log(message); }
     }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's ParticleSystem (UnityEngine, the old flat API): keeps its settings and whether it
-// plays; Emit and Clear change the particle count. Nothing is simulated or drawn.
+// plays. Nothing is simulated or drawn, so Emit and Clear have nothing to do.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -12,10 +12,9 @@ namespace UnityEngine
         public float playbackSpeed = 1f;
         public float time;
         public bool isPlaying { get; private set; }
-        public int particleCount { get; private set; }
 
         public void Play() { isPlaying = true; }
-        public void Clear() { particleCount = 0; }
-        public void Emit(int count) { particleCount += count; }
+        public void Clear() { }
+        public void Emit(int count) { }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for 2D Toolkit's tk2dUIToggleButton: an on/off switch. A click on its tk2dUIItem flips IsOn; every change
-// of IsOn raises OnToggle and sends SendMessageOnToggleMethodName, with the button, to sendMessageTarget.
-using System;
+// of IsOn sends SendMessageOnToggleMethodName, with the button, to sendMessageTarget.
 using UnityEngine;
 
 public class tk2dUIToggleButton : tk2dUIBaseItemControl
@@ -10,8 +9,6 @@ public class tk2dUIToggleButton : tk2dUIBaseItemControl
 	[SerializeField] bool isOn = true;
 	tk2dUIItem item;
 
-	public event Action<tk2dUIToggleButton> OnToggle;
-
 	public bool IsOn
 	{
 		get { return isOn; }
@@ -19,7 +16,6 @@ public class tk2dUIToggleButton : tk2dUIBaseItemControl
 		{
 			if (isOn == value) return;
 			isOn = value;
-			if (OnToggle != null) OnToggle(this);
 			if (sendMessageTarget != null && SendMessageOnToggleMethodName.Length > 0)
 				sendMessageTarget.SendMessage(SendMessageOnToggleMethodName, this, SendMessageOptions.RequireReceiver);
 		}
