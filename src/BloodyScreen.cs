@@ -44,8 +44,8 @@ public class BloodyScreen : MonoBehaviour {
 	
 	void Update()
 	{
-		// A hit with shield at or below zero resets alpha to 0.5. The color is written only on the
-		// fading frames that follow.
+		// A hit with shield at or below zero resets alpha to 0.5 and shows the overlay at that alpha;
+		// the fading frames that follow lower it.
 		if(CommonScript.Instance.playerScript.hitCounter > 0 && CommonScript.Instance.playerScript.shield <=  0 )
 		{
 			myGUITexture_1.gameObject.SetActive(true);
@@ -53,6 +53,9 @@ public class BloodyScreen : MonoBehaviour {
 			myGUITexture_3.gameObject.SetActive(true);
 			myGUITexture_4.gameObject.SetActive(true);
 			alpha = 0.5f;
+			Color hitColor = myGUITexture_1.color;
+			hitColor.a = alpha;
+			myGUITexture_1.color = myGUITexture_2.color = myGUITexture_3.color = myGUITexture_4.color = hitColor;
 		} else
 		{
 			if(alpha > 0)

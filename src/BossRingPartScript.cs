@@ -314,7 +314,7 @@ public class BossRingPartScript : MonoBehaviour
 		}
 
 		yield return new WaitForSeconds (4f);
-		StartCoroutine(checkFlamethrowerAngle());
+		StartCoroutine("checkFlamethrowerAngle");
 	}
 
 	/// <summary>
@@ -390,8 +390,7 @@ public class BossRingPartScript : MonoBehaviour
 	{
 		bPhase2active = true;
 		StartCoroutine(checkPhase2Angle());
-		StartCoroutine(moveCannon(-800, 3f));
-		yield return new WaitForSeconds (3f);
+		yield return StartCoroutine(moveCannon(-800, 3f));
 		EnableCannon(true);
 
 		StartCoroutine(BottomGun1Fire());

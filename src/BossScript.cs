@@ -63,7 +63,7 @@ public class BossScript : MonoBehaviour {
 		centerGunEnrage = center.transform.FindChild("center_gun_enrage").gameObject;
 		centerGunEnrage.SetActive(false);
 		centerDestructable = center.GetComponent<DestructablePart>();
-		centerDestructable.health = centerBottomGunPart.health = _cmn.getScaledValue(PlayerData.bossCenterHP1, PlayerData.healthScaleStart, PlayerData.healthScalePercentage);
+		centerDestructable.health = _cmn.getScaledValue(PlayerData.bossCenterHP1, PlayerData.healthScaleStart, PlayerData.healthScalePercentage);
 		centerCollision = center.GetComponent<check2Dcollision>();
 		centerDestructable.enabled = false;
 		centerCollision.enabled = false;
@@ -103,7 +103,7 @@ public class BossScript : MonoBehaviour {
 		if (activeBottomGun && !bPhase2Destroyed) {
 			Vector3 zero = centerBottomGun.transform.eulerAngles;
 			centerBottomGun.transform.LookAt(_cmn.player.transform);
-			centerBottomGun.transform.rotation = Quaternion.Euler(0, Mathf.Lerp(zero.y, centerBottomGun.transform.eulerAngles.y, _cmn.scaledDelta * 2 ), 180);
+			centerBottomGun.transform.rotation = Quaternion.Euler(0, Mathf.LerpAngle(zero.y, centerBottomGun.transform.eulerAngles.y, _cmn.scaledDelta * 2 ), 180);
 		}
 		
 		if (!centerDestroyed && centerDestructable.health <= 0) {
@@ -197,7 +197,7 @@ public class BossScript : MonoBehaviour {
 		
 		transform.parent = null;
 		
-		centerGun.SetActive(true);
+		centerGun.SetActive(!tutorialMode);
 		centerCollision.enabled = true;
 		centerDestructable.enabled = true;
 		StartCoroutine(StartRotations());
@@ -214,8 +214,10 @@ public class BossScript : MonoBehaviour {
 			yield return new WaitForSeconds(0.2f);
 		}
 		
-		foreach (BossRingPartScript part in ringParts) { 
-			part.StartCoroutine("ActivatePart"); 
+		if (!tutorialMode) {
+			foreach (BossRingPartScript part in ringParts) { 
+				part.StartCoroutine("ActivatePart"); 
+			}
 		}
 		
 	}
@@ -286,10 +288,10 @@ public class BossScript : MonoBehaviour {
 	}
 	
 	public IEnumerator phase2 () {
+		bPhase2 = true;
 		while (_cmn.camScript.gameMenuOpened) {
 			yield return new WaitForSeconds(0.1f);
 		}
-		bPhase2 = true;
 		centerGun.SetActive(false);
 		yield return new WaitForSeconds(2.0f);
 		float time = 0;

@@ -108,7 +108,7 @@ public class CannonScript_1 : MonoBehaviour, IDamageable <float> {
 					tower.transform.rotation = Quaternion.Slerp(tower.transform.rotation, look_direction.transform.rotation, 0.05f * Time.timeScale);
 					tower.transform.rotation = Quaternion.Euler(0, tower.transform.rotation.eulerAngles.y, 0);
 				} else {
-					look_direction = gameObject.transform.FindChild("cannon_tower").gameObject;
+					tower = gameObject.transform.FindChild("cannon_tower").gameObject;
 				}
 				
 				deltaTime += scaledDelta;

@@ -714,7 +714,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
             }
             if (child.childCount > 0)
             {
-                changeToMobileDiffuse(child.gameObject, _color);
+                changeToDiffuse(child.gameObject, _color);
             }
         }
     }
@@ -759,7 +759,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 
     public GameObject getRandomEnemy()
     {
-        return randomGeneratedEnemies[UnityEngine.Random.Range(0, randomGeneratedEnemies.Length - 1)];
+        return randomGeneratedEnemies[UnityEngine.Random.Range(0, randomGeneratedEnemies.Length)];
     }
 
     //simple explosion pool
@@ -931,6 +931,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
             {
                 coinSounds[i].pitch += 0.05f;
                 playSound(coinSounds[i]);
+                break;
             }
         }
 

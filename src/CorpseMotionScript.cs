@@ -40,7 +40,7 @@ public class CorpseMotionScript : MonoBehaviour
 		dissolveColor= new Color(0.2f, 0.2f, 0.2f, dissolveAlpha);
 		
 		model_materials = CommonScript.getObjectMaterials(gameObject, "Dissolve/Diffuse");
-        StartCoroutine(Explosions());
+        StartCoroutine("Explosions");
     }
 	
 	private void OnDisable()

@@ -34,6 +34,7 @@ public class CreateObjectForOutline : MonoBehaviour {
 	/// call are not copied again.
 	/// </summary>
 	public void create(){
+		goWithMfs.Clear();
 		GameObject go = new GameObject();
 		go.transform.parent = gameObject.transform;
 		go.name = OUTLINE_OBJ_NAME;
@@ -75,7 +76,7 @@ public class CreateObjectForOutline : MonoBehaviour {
 				// temp2 keeps growing across children, so the Contains check stops a copy from
 				// being queued twice.
 				foreach(GameObject child2 in temp2){
-					if(!goWithMfs.Contains(child2)){
+					if(!goWithMfs.Contains(child2) && child2.GetComponent<MeshFilter>() != null){
 						goWithMfs.Add(child2);
 					}
 				}
@@ -92,6 +93,7 @@ public class CreateObjectForOutline : MonoBehaviour {
 	
 			Vector3[] newVerticies = meshClone.vertices;
 			int[] tris = meshClone.triangles;
+			Destroy(meshClone);
 			List<int> vertTrackList = new List<int> ( );
 			
 			Vector3 totalNormal = Vector3.zero;
@@ -135,7 +137,7 @@ public class CreateObjectForOutline : MonoBehaviour {
 				Color col = new Color(outlineColor.r,outlineColor.g,outlineColor.b,0.3f);
 				renderer.materials[0].color = col;
 			}else{
-				renderer.materials = new Material[]{new Material (Shader.Find (" Diffuse"))};
+				renderer.materials = new Material[]{new Material (Shader.Find ("Diffuse"))};
 				renderer.materials[0].color = outlineColor;
 			}
 		}

@@ -48,7 +48,7 @@ public class Enemy2Script : MonoBehaviour
         }
 		health-= 50;
 		
-		if(health <= 0)
+		if(health <= 0 && health + 50 > 0)
 		{
 			
 			if (!CommonScript.Instance.LOW_QUALITY)
@@ -108,7 +108,7 @@ public class Enemy2Script : MonoBehaviour
 		if(waveSpeed == 0)
 		{
 			offsetPosition+=CommonScript.Instance.speed;
-			gameObject.transform.Translate(0, 0, -offsetPosition);
+			gameObject.transform.Translate(0, 0, -CommonScript.Instance.speed);
 		}
 		else
 			gameObject.transform.Translate(0, 0, -(CommonScript.Instance.speed * waveSpeed));

@@ -223,7 +223,7 @@ public class InventoryItem : InventoryItemDelegate
 
     public static void reloadEquipped(){
         foreach(KeyValuePair<X.EquipItem, InventoryItem> kvp in InventoryItem.equipToInventoryItems){
-            if (kvp.Value.getSkinTextureSuffix().Equals(InventoryItem.equippedSkin)){
+            if (kvp.Value.isEquippable() && kvp.Value.getSkinTextureSuffix().Equals(InventoryItem.equippedSkin)){
                 kvp.Value.setEquipped(true);
             }
         }
@@ -526,6 +526,8 @@ public class InventoryItem : InventoryItemDelegate
 	public void setPremium(bool val) {
 		premiumItem = val;
 		levelProgressParts = 1;
+		levelTexts = new string[getNumberOfMainUpgrades()];
+		reloadLocalizations();
 	}
 	
 	public void setPremiumPrice(decimal price) {

@@ -262,7 +262,7 @@ public class OverallUpgradeBar : MonoBehaviour {
 
 
 	private void startShake(float minIntensity, float _shakeIntensity){
-		maxShaking = Random.Range (minIntensity, shakeIntensity);
+		maxShaking = Random.Range (minIntensity, _shakeIntensity);
 		shakeIntensity = _shakeIntensity;
 		shaking = true;
 	}

@@ -309,7 +309,7 @@ public class PlayerScript : UnityEngine.MonoBehaviour, IDamageable<float>
 
 	public void hit(float dmg)
 	{
-		if (quickDeath)
+		if (quickDeath && dmg != -1f)
 		{
 			dmg *= 100f;
 		}

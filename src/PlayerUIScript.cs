@@ -154,7 +154,7 @@ public class PlayerUIScript : MonoBehaviour {
 		
 		pauseBg.scale = new Vector3(Screen.width,Screen.height,1);
 		
-		shield_sprite.GetComponent<Renderer>().enabled = false;
+		shield_sprite.GetComponent<Renderer>().enabled = true;
 		
 		
 		redScreen.color = redColor;
@@ -402,7 +402,8 @@ public class PlayerUIScript : MonoBehaviour {
 		} else
 		{
 			// After unpausing, the layer fades only while grayscale is enabled. The effect
-			// switches off below 0.02, and only when LOW_QUALITY is off.
+			// switches off once it and the vignettes are below 0.02 (with LOW_QUALITY on, the
+			// amount never rose, so the vignettes decide).
 			if(CommonScript.Instance.camScript.grayscaleEffect.enabled)
 			{
 				_color.a = Mathf.Lerp(_color.a,0,Time.deltaTime*fade);
@@ -410,11 +411,10 @@ public class PlayerUIScript : MonoBehaviour {
 				
 				CommonScript.Instance.camScript.grayscaleEffect.effectAmount = Mathf.Lerp(CommonScript.Instance.camScript.grayscaleEffect.effectAmount,0f,Time.deltaTime*fade);
 				
-				if(!CommonScript.Instance.camScript.LOW_QUALITY)
-					if(CommonScript.Instance.camScript.grayscaleEffect.effectAmount < 0.02)
-					{
-						CommonScript.Instance.camScript.grayscaleEffect.enabled = false;
-					}
+				if(CommonScript.Instance.camScript.grayscaleEffect.effectAmount < 0.02 && _vignetColor.a < 0.02)
+				{
+					CommonScript.Instance.camScript.grayscaleEffect.enabled = false;
+				}
 			}
 		}
 		// The colors are written back every frame, unchanged when neither branch adjusted them.

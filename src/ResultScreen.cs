@@ -1061,7 +1061,7 @@ public class ResultScreen : MonoBehaviour {
 
         if (rso != null)
         {
-            rso.value.text = highlightedText;
+            rso.value.text = "" + d;
         }
 
         if (lerpT < 0.98f)
@@ -1085,7 +1085,7 @@ public class ResultScreen : MonoBehaviour {
             setValue(_type, d);
             if (rso != null)
             {
-                rso.value.text = highlightedText;
+                rso.value.text = "" + d;
             }
         }
 

@@ -592,7 +592,7 @@ public float getPercent() {
         int numChildren = t.childCount;
         for (int i = 0; i < numChildren; ++i) {
             Transform child = t.GetChild(i);
-            if (t.gameObject.activeSelf) {
+            if (child.gameObject.activeSelf) {
                 GetRendererBoundsInChildren(rootWorldToLocal, minMax, child);
             }
         }

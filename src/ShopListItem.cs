@@ -379,11 +379,11 @@ public class ShopListItem : MonoBehaviour
             }
             if (itemData.isEquippable())
             {
-                thescript.changeToDisabled(this.upgradeButton, ChangeGraphicsToDIsabled.defaultDisabledColor,"render");
+                thescript.changeToEnabled(this.upgradeButton, ChangeGraphicsToDIsabled.defaultDisabledColor);
             }
             else
             {
-                thescript.changeToDisabled(this.upgradeButton, ChangeGraphicsToDIsabled.defaultDisabledColor, null);
+                thescript.changeToEnabled(this.upgradeButton, ChangeGraphicsToDIsabled.defaultDisabledColor);
             }
 
         }
@@ -458,7 +458,7 @@ public class ShopListItem : MonoBehaviour
 
     public void setTitle(string theTitle)
     {
-        this.gameObject.transform.FindChild("title").gameObject.GetComponent<tk2dTextMesh>().text = "| "+itemData.title;
+        this.gameObject.transform.FindChild("title").gameObject.GetComponent<tk2dTextMesh>().text = "| "+theTitle;
     }
 
     public void setShowVykricnik(bool show)
@@ -774,7 +774,7 @@ public class ShopListItem : MonoBehaviour
 
     void startShake(float minIntensity, float _shakeIntensity)
     {
-        maxShaking = Random.Range(minIntensity, shakeIntensity);
+        maxShaking = Random.Range(minIntensity, _shakeIntensity);
 
         for (int i = 0; i < 4; i++)
         {

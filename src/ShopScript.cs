@@ -1386,11 +1386,11 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 					}
 				}
 			}
-			animationFinished(shipParentObject,"armor_arriving",new GameObject[]{tmpCurrentMotor,newModelParent});
+			StartCoroutine(checkForAnimationEnd(shipParentObject,"armor_arriving",new GameObject[]{tmpCurrentMotor,newModelParent}));
 		}
 		else
 		{
-			animationFinished(shipParentObject,"armor_arriving",newModelParent);
+			StartCoroutine(checkForAnimationEnd(shipParentObject,"armor_arriving",newModelParent));
 		}
 	}
 	

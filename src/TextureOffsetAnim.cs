@@ -40,6 +40,6 @@ public class TextureOffsetAnim : MonoBehaviour {
 				stepYBuffer -= stepY;
 			}
 		}
-		GetComponent<Renderer>().material.SetTextureOffset ("_MainTex",new Vector2(offsetY,offsetX));
+		GetComponent<Renderer>().material.SetTextureOffset ("_MainTex",new Vector2(offsetX,offsetY));
 	}
 }

@@ -100,7 +100,10 @@ public class WaveScript : MonoBehaviour {
 				}
 				obj=new GameObject();
 				_obj=new GameObject();
+				obj.transform.parent=_obj.transform.parent=_transform;
 			}
+		else
+			enabled=false;
 	}
 	void generateWave()
 	{

@@ -1703,7 +1703,7 @@ public class X  {
         if (File.Exists(getSaveFilePath()))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(getSaveFilePath(), FileMode.Open);
+            using FileStream file = File.Open(getSaveFilePath(), FileMode.Open);
 
             SaveLoad.saveData = (List<InventoryItem>)bf.Deserialize(file);
 

@@ -10,6 +10,7 @@ public class asteroid : MonoBehaviour {
 	public MotionScript motionScript;
 
 	Transform corpse;
+	float baseHealth;
 
 
 	void Awake(){
@@ -20,6 +21,7 @@ public class asteroid : MonoBehaviour {
 
 		motionScript = _transform.parent.gameObject.GetComponent<MotionScript>();
 		destructablePart = gameObject.GetComponent<DestructablePart>();
+		baseHealth = destructablePart.health;
 		check2Dcollision = gameObject.GetComponent<check2Dcollision>();
 		destructablePart.setCollisionDamage (PlayerData.asteroidCollisionDmg * _transform.parent.localScale.x);
 
@@ -38,7 +40,7 @@ public class asteroid : MonoBehaviour {
 		}
 
 		if (_transform.parent.localScale.x > 1) {
-			destructablePart.health = destructablePart.health * (_transform.parent.localScale.x * 5);
+			destructablePart.health = baseHealth * (_transform.parent.localScale.x * 5);
 		}
 
 

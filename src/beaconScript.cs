@@ -39,12 +39,12 @@ public class beaconScript : MonoBehaviour {
 				}
 				
 			}
-			else if ( blinks == 0 && duration > pause ) {
+			else if ( !isActive && blinks == 0 && duration > pause ) {
 				if (light)  light.SetActive(true);
 				isActive = true;
 				duration = 0;
 				
-			} else if ( blinks > 0 && duration > blinkPause ) {
+			} else if ( !isActive && blinks > 0 && duration > blinkPause ) {
 				if (light)  light.SetActive(true);
 				isActive = true;
 				duration = 0;

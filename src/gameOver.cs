@@ -34,11 +34,11 @@ private CommonScript _cmn;
 	  btn_mainMenu.transform.localScale = new Vector3(btn_mainMenu.transform.localScale.x * _cmn.ratioW, btn_mainMenu.transform.localScale.y * _cmn.ratioW, btn_mainMenu.transform.localScale.z);
 	  txt_game_over.transform.localScale = new Vector3(txt_game_over.transform.localScale.x * _cmn.ratioW, txt_game_over.transform.localScale.y * _cmn.ratioW, txt_game_over.transform.localScale.z);
 	  
-	  bg.transform.localScale = new Vector3(Screen.width, Screen.height, btn_continue.transform.localScale.z);
-	  // Both button heights come from the screen width: on 1280x720, continue sits at y 640 and
-	  // main menu at 320.
-	  btn_continue.transform.position = new Vector3(Screen.width/2f, Screen.width/2f, -4);
-	  btn_mainMenu.transform.position = new Vector3(Screen.width/2f, Screen.width/4f, -4);
+	  bg.transform.localScale = new Vector3(1, 1, btn_continue.transform.localScale.z);
+	  // Both button heights come from the screen height: on 1280x720, continue sits at y 360 and
+	  // main menu at 180.
+	  btn_continue.transform.position = new Vector3(Screen.width/2f, Screen.height/2f, -4);
+	  btn_mainMenu.transform.position = new Vector3(Screen.width/2f, Screen.height/4f, -4);
 	  txt_game_over.transform.position = new Vector3(Screen.width/2f, Screen.height*3/4f, -4);
 	  bg.GetComponent<tk2dSprite>().scale = new Vector3(Screen.width, Screen.height, 1);
 	}

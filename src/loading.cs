@@ -20,7 +20,7 @@ private GameObject bg;
 		bg = transform.FindChild("bg").gameObject;
 
 		txt_loading.transform.localScale = new Vector3(txt_loading.transform.localScale.x * CommonScript.Instance.ratioW, txt_loading.transform.localScale.y * CommonScript.Instance.ratioW, txt_loading.transform.localScale.z);
-		bg.transform.localScale = new Vector3(Screen.width, Screen.height, 1);
+		bg.transform.localScale = new Vector3(1, 1, 1);
 		bg.transform.position = new Vector3(0, 0, bg.transform.position.z);
 		// On a 1920x1080 screen the text sits at 960, 180, keeping its own Z.
 		txt_loading.transform.position = new Vector3(Screen.width/2f, Screen.height/6f, txt_loading.transform.position.z);

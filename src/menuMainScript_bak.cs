@@ -405,7 +405,8 @@ public class menuMainScript_bak : MonoBehaviour
 	private void changeToHangar()
 	{
 		// Hide is called before the coroutine, so the coroutine waits for the shop's hide
-		// animation.
+		// animation; a second call while it plays does nothing.
+		if (shopScript.animationIsPlaying()) return;
 		shopScript.Hide();
 		StartCoroutine("doChangeToHangar");
 	}

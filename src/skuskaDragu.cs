@@ -1,6 +1,6 @@
 /*
- * Requires a MeshCollider. Its start method reads the object's Y position as flight altitude and
- * prints it, and its update method builds a camera ray through the mouse position and prints it.
+ * Requires a MeshCollider. Its Start reads the object's Y position as flight altitude and
+ * prints it, and its Update builds a camera ray through the mouse position and prints it.
  */
 using UnityEngine;
 
@@ -11,14 +11,14 @@ public class skuskaDragu : MonoBehaviour {
 	private Vector3 offset; 
 	private float flightAlt;
 	
-	private void start () {
+	private void Start () {
 	
 		flightAlt = gameObject.transform.position.y;
 		
 		print("altitude "+flightAlt);
 	}
 	
-	private void update () {
+	private void Update () {
 	
 		RaycastHit hit; 
 		Ray touchRay = Camera.main.ScreenPointToRay(Input.mousePosition);

@@ -26,6 +26,11 @@ namespace UnityEngine
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
+        public static float LerpAngle(float a, float b, float t)
+        {
+            float delta = Repeat(b - a, 360f);
+            return Lerp(a, a + (delta > 180f ? delta - 360f : delta), t);
+        }
 
         public static float SmoothStep(float from, float to, float t)
         {

@@ -100,8 +100,11 @@ namespace Game.Tests
         {
             FlightScene scene = Scene(out Pool pool);
             Wave(scene, 3, BonusType.BONUS_HP, new GestureStruct { gesture = WaveGesture.SPIN, value = 90 });
+            WaveScript later = UiParts.Add<WaveScript>(scene.root, "segment/later_wave"); // a wave of a later level
+            later.ActiveLevel = 5;
+            later.transform.position = new Vector3(0, 0, 3000);
             scene.Wake();
-            Run(0.5f);
+            Assert.DoesNotContain("WaveScript", Printed(() => Run(0.5f)));
             EnemyScript[] scouts = Active<EnemyScript>(pool);
             Assert.Equal(3, scouts.Length);
             Assert.Equal(3, scene.cmn.totalEnemies);
@@ -191,6 +194,53 @@ namespace Game.Tests
             ship.shield = 0;
             scene.cmn.addBonus(Vector2.zero, BonusType.BONUS_SHIELD); // a shield bonus fills the shield
             Assert.Equal(ship.max_shield, ship.shield);
+        }
+
+        [Fact]
+        public void TheShipsOverlaysShowItsHitsAndAnInstantKillEndsItUnderQuickDeath()
+        {
+            FlightScene scene = new FlightScene();
+            InventoryItem.equipToInventoryItems[X.EquipItem.Shields_Front].buyBaseLevel(false); // a front shield bought
+            scene.cam.gameObject.AddComponent<GrayscaleEffect>();
+            GameObject ui = UiParts.Child(scene.root, "UI");
+            PlayerUIScript overlay = UiParts.Add<PlayerUIScript>(ui, "overlay");
+            overlay.player = scene.player;
+            overlay.player_model = scene.ship.gameObject;
+            foreach (string sprite in new[] { "shield_sprite_front", "shield_sprite_side", "shield_sprite_top", "vignet_1", "vignet_2", "vignet_3", "vignet_4" })
+            {
+                UiParts.Add<tk2dSprite>(ui, sprite);
+                UiParts.Add<MeshRenderer>(ui, sprite);
+                UiParts.Add<BoxCollider>(ui, sprite);
+            }
+            ShopParts.Wire(overlay).blood_1.gameObject.AddComponent<BoxCollider>();
+            GameObject blood = UiParts.Child(ui, "bloody_screen");
+            BloodyScreen bloody = blood.AddComponent<BloodyScreen>();
+            GUITexture[] corners = Enumerable.Range(1, 4).Select(i => UiParts.Add<GUITexture>(blood, "corner_" + i)).ToArray();
+            foreach (GUITexture corner in corners)
+                corner.texture = new Texture2D();
+            bloody.myGUITexture_1 = corners[0];
+            bloody.myGUITexture_2 = corners[1];
+            bloody.myGUITexture_3 = corners[2];
+            bloody.myGUITexture_4 = corners[3];
+            scene.Wake();
+            Run(3.5f);
+            Assert.True(ui.transform.Find("shield_sprite_front").GetComponent<Renderer>().enabled);
+            Assert.False(ui.transform.Find("shield_sprite_side").GetComponent<Renderer>().enabled);
+
+            PlayerScript ship = scene.ship;
+            ship.shield = 0;
+            ship.hit(10);
+            Run(0.04f);
+            Assert.True(corners[0].gameObject.activeSelf);
+            Run(1);
+            Assert.False(corners[0].gameObject.activeSelf);
+            ship.hit(10); // the next hit shows as plainly as the first
+            EngineHost.Step(0.02f);
+            Assert.All(corners, corner => Assert.Equal(0.5f, corner.color.a));
+
+            ship.quickDeath = true; // as the tutorial's boss sets it
+            ship.hit(-1);
+            Assert.True(scene.cmn.gameOver);
         }
 
         static GameObject Gun(FlightScene scene, string path, ShotType type, Vector3 position)

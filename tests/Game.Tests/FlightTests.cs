@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -227,6 +229,8 @@ namespace Game.Tests
             scene.Wake();
             Run(1);
             Assert.Equal(2, scene.cmn.totalStructures);
+            DestructablePart centerPart = center.GetComponent<DestructablePart>(), bottomGun = center.Find("cannon").GetComponent<DestructablePart>();
+            Assert.Equal((float)PlayerData.bossCenterHP2 / PlayerData.bossCenterHP1, bottomGun.health / centerPart.health, 3);
 
             cannon.hit(100000);
             house.hit(100000);
@@ -243,9 +247,16 @@ namespace Game.Tests
             Hit(center);
             DestructablePart flame = ringPart.Find("flamethrower").GetComponent<DestructablePart>();
             RunUntil(() => flame.enabled, 20);
-            Hit(ringPart.Find("flamethrower"));
             DestructablePart ringCannon = ringPart.Find("cannon").GetComponent<DestructablePart>();
-            RunUntil(() => ringCannon.enabled, 20);
+            string log = Printed(() =>
+            {
+                scene.cam.gameMenuOpened = true; // the game menu is open as the ring falls
+                Hit(ringPart.Find("flamethrower"));
+                Run(1);
+                scene.cam.gameMenuOpened = false;
+                RunUntil(() => ringCannon.enabled, 20);
+            });
+            Assert.Single(log.Split('\n'), line => line.StartsWith("DIALOG 2")); // one phase two, not one per frame of the menu
             Assert.Equal(180, boss.transform.eulerAngles.z, 0);
             Assert.False(boss.boss_explosion.activeSelf);
             foreach (string part in new[] { "bottom_1", "bottom_2", "cannon" })
@@ -254,6 +265,74 @@ namespace Game.Tests
             Run(1);
             Assert.True(boss.boss_explosion.activeSelf);
             Assert.False(scene.cmn.playerScript.activeGuns);
+        }
+
+        [Fact]
+        public void EnemiesKeepTheLevelsPaceAndPooledOnesComeBackWhole()
+        {
+            FlightScene scene = new FlightScene();
+            Transform enemy = UiParts.Add<Enemy2Script>(scene.root, "enemy_2").transform; // no wave speed: the level's pace
+            GameObject rock = UiParts.Child(scene.root, "asteroid/rock");
+            GameObject asteroidObject = rock.transform.parent.gameObject;
+            asteroidObject.AddComponent<MotionScript>();
+            asteroidObject.transform.localScale = new Vector3(2, 2, 2);
+            asteroidObject.transform.position = new Vector3(3000, 0, 3000); // off the ship's way
+            rock.AddComponent<Rigidbody>();
+            DestructablePart stone = rock.AddComponent<DestructablePart>();
+            stone.health = 100;
+            rock.AddComponent<check2Dcollision>();
+            rock.AddComponent<asteroid>();
+            UiParts.Child(rock, "corpse");
+            DestructablePart part = Part(scene.root, "pooled_part");
+            part.health = 10;
+            scene.Wake();
+            Run(1);
+            float z = enemy.position.z;
+            EngineHost.Step(0.02f);
+            Near(-scene.cmn.speed, enemy.position.z - z, 0.01f);
+            scene.cmn.randomGeneratedEnemies = new[] { scene.player, enemy.gameObject };
+            Assert.Contains(enemy.gameObject, Enumerable.Range(0, 50).Select(i => scene.cmn.getRandomEnemy())); // the last one is picked too
+
+            float health = stone.health;
+            for (int i = 0; i < 3; i++)
+            {
+                asteroidObject.SetActive(false); // flown past the ship, then sent again
+                asteroidObject.SetActive(true);
+            }
+            Assert.Equal(health, stone.health);
+
+            part.hit(100);
+            Run(0.5f);
+            Assert.False(part.gameObject.activeSelf);
+            part.gameObject.SetActive(true);
+            Assert.True(part.isActive());
+        }
+
+        [Fact]
+        public void AScrollingTextureMovesAlongItsOwnAxis()
+        {
+            FlightScene scene = new FlightScene();
+            Renderer water = UiParts.Add<Renderer>(scene.root, "water");
+            water.material = new Material((Shader)null);
+            TextureOffsetAnim scroll = water.gameObject.AddComponent<TextureOffsetAnim>();
+            scroll.scrollSpeedX = 1;
+            scroll.scrollSpeedY = 0;
+            scene.Wake();
+            Run(0.5f);
+            var offsets = (Dictionary<string, Vector2>)typeof(Material).GetField("offsets", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(water.material);
+            Assert.True(offsets["_MainTex"].x < 0);
+            Assert.Equal(0, offsets["_MainTex"].y);
+        }
+
+        [Fact]
+        public void TheDragTrialPrintsItsAltitudeAndTheTouchRay()
+        {
+            FlightScene scene = new FlightScene();
+            UiParts.Add<skuskaDragu>(scene.root, "drag_trial").transform.position = new Vector3(0, 120, 0);
+            scene.Wake();
+            string log = Printed(() => Run(0.1f));
+            Assert.Contains("altitude 120", log);
+            Assert.Contains("ray ", log);
         }
 
         [Theory]

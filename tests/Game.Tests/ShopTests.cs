@@ -207,6 +207,54 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OnlyTheSkinOfTheSavedChoiceIsEquippedAndARowsButtonGreysAndComesBack()
+        {
+            ShopParts.Shop(); // the hangar's start equips the saved skin: the basic one
+            InventoryItem maximus = X.i.inventoryItems[0][0];
+            Assert.True(X.i.inventoryItems[(int)X.InventoryItemType.Mods][5].isEquipped());
+            Assert.False(maximus.isEquipped());
+
+            ShopListItem row = maximus.getShopListItemParentObject();
+            Shader normal = new Shader("tk2d/BlendVertexColor");
+            new Shader("Custom/gui_desaturate_tint");
+            MeshRenderer graphic = UiParts.Add<MeshRenderer>(row.upgradeButton, "graphic");
+            graphic.material = new Material(normal);
+            row.setButtonGraphicsToDisabled();
+            Assert.Equal("Custom/gui_desaturate_tint", graphic.material.shader.name);
+            row.setButtonGraphicsToEnabled(); // as the store does once the item is paid
+            Assert.Equal(normal, graphic.material.shader);
+
+            InventoryItem avenger = X.i.inventoryItems[0][2]; // an item of several parts a level, made premium
+            avenger.saveLoad_setLevel(2);
+            avenger.setPremium(true);
+            avenger.reloadLocalizations(); // as loading the saved progress does
+            Assert.False(string.IsNullOrEmpty(avenger.getCurrentLevelText()));
+        }
+
+        [Fact]
+        public void AModelsOutlineIsBuiltOnceFromItsMeshesInTheOutlineColour()
+        {
+            Shader diffuse = new Shader("Diffuse");
+            GameObject model = new GameObject("Ship_minigun_1");
+            GameObject barrel = UiParts.Child(model, "barrel");
+            GameObject tip = UiParts.Child(barrel, "mount/tip"); // an empty grouping object between them
+            foreach (GameObject part in new[] { barrel, tip })
+            {
+                part.AddComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right, Vector3.up }, normals = new[] { Vector3.up, Vector3.up, Vector3.up }, triangles = new[] { 0, 1, 2 } };
+                part.AddComponent<MeshRenderer>();
+            }
+            CreateObjectForOutline outline = model.AddComponent<CreateObjectForOutline>();
+            outline.create();
+            MeshFilter[] shell = model.transform.Find(CreateObjectForOutline.OUTLINE_OBJ_NAME).GetComponentsInChildren<MeshFilter>();
+            Assert.Equal(2, shell.Length);
+            Assert.All(shell, copy => Assert.Equal(diffuse, copy.GetComponent<MeshRenderer>().materials[0].shader));
+            Vector3[] inflated = shell[0].sharedMesh.vertices;
+            Assert.NotEqual(barrel.GetComponent<MeshFilter>().sharedMesh.vertices, inflated);
+            outline.create();
+            Assert.Equal(inflated, shell[0].sharedMesh.vertices);
+        }
+
+        [Fact]
         public void TheSpecialOfferIsMadeKeptAndExpiresAndItsNotificationIsScheduled()
         {
             X.i.Level = 6;

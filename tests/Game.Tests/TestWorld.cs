@@ -27,6 +27,18 @@ namespace Game.Tests
                 EngineHost.Step(dt);
         }
 
+        /// Runs the action and gives what the game printed meanwhile (its log and the exceptions the engine caught).
+        protected static string Printed(Action action)
+        {
+            TextWriter output = Console.Out, errors = Console.Error;
+            var log = new StringWriter();
+            Console.SetOut(log);
+            Console.SetError(log);
+            try { action(); }
+            finally { Console.SetOut(output); Console.SetError(errors); }
+            return log.ToString();
+        }
+
         public void Dispose()
         {
             EngineHost.Reset(dataPath);

@@ -288,6 +288,33 @@ namespace Game.Tests
             Assert.Equal(button == "btn_menu", X.i.enterShopAtStart);
         }
 
+        [Fact]
+        public void TheGameOverAndLoadingScreensFillALandscapeScreenWithTheButtonsBelowTheTitle()
+        {
+            EngineHost.screenWidth = 1280;
+            EngineHost.screenHeight = 720;
+            var scene = new FlightScene();
+            GameObject over = UiParts.Child(scene.root, "game_over");
+            foreach (string part in new[] { "continue", "mainMenu", "game_over_txt" })
+                UiParts.Child(over, part);
+            UiParts.Add<tk2dSprite>(over, "bg");
+            over.AddComponent<AudioSource>();
+            over.AddComponent<gameOver>();
+            GameObject load = UiParts.Child(scene.root, "loading_screen");
+            UiParts.Add<tk2dTextMesh>(load, "loading_txt");
+            UiParts.Add<tk2dSprite>(load, "bg");
+            load.AddComponent<loading>();
+            scene.Wake();
+            foreach (GameObject screen in new[] { over, load })
+            {
+                Transform bg = screen.transform.Find("bg");
+                Assert.Equal(new Vector2(Screen.width, Screen.height), (Vector2)Vector3.Scale(bg.lossyScale, bg.GetComponent<tk2dSprite>().scale));
+            }
+            float title = over.transform.Find("game_over_txt").position.y;
+            float resume = over.transform.Find("continue").position.y, menu = over.transform.Find("mainMenu").position.y;
+            Assert.True(menu < resume && resume < title && title < Screen.height);
+        }
+
         [Theory]
         [InlineData(ShowResult.Finished, 50, 200)]
         [InlineData(ShowResult.Finished, 300, 300)]
