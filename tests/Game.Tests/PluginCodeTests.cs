@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Velnotia.Notifications;
 using Xunit;
@@ -20,12 +18,7 @@ namespace Game.Tests
             DataHolder holder = new DataHolder();
             holder.notifications.Add(new NotificationInstance { id = 1, title = "first" });
             holder.notifications.Add(new NotificationInstance { id = 2, title = "second" });
-            TextWriter console = Console.Out;
-            StringWriter log = new StringWriter();
-            Console.SetOut(log);
-            try { holder.print(); }
-            finally { Console.SetOut(console); }
-            string text = log.ToString();
+            string text = TestWorld.Printed(holder.print);
             Assert.True(text.IndexOf("first") >= 0 && text.IndexOf("first") < text.IndexOf("second"), text);
         }
     }

@@ -28,7 +28,7 @@ namespace Game.Tests
         }
 
         /// Runs the action and gives what the game printed meanwhile (its log and the exceptions the engine caught).
-        protected static string Printed(Action action)
+        internal static string Printed(Action action)
         {
             TextWriter output = Console.Out, errors = Console.Error;
             var log = new StringWriter();
