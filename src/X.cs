@@ -353,7 +353,7 @@ public class X  {
         dManager.setDelegate(theDelegate);
         dManager.setWindowSize(new Vector2(Screen.width/i.ratioW, Screen.height/i.ratioW));
 
-        System.Type tPlayerData = typeof(DialogManager);
+        System.Type tDialogManager = typeof(DialogManager);
         string textField_ID = string.Empty;
         FieldInfo tField;
 
@@ -373,7 +373,7 @@ public class X  {
                 textField_ID = "STORY_" + (i.Level + 1) + "_1";
             }
 
-            tField = tPlayerData.GetField(textField_ID);
+            tField = tDialogManager.GetField(textField_ID);
 
             theString = (string)tField.GetValue(null);
             theStringCopy = theString;
