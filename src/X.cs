@@ -286,13 +286,13 @@ public class X  {
         AndroidNotifications.cancelNotification(notif_id);
         
 
-        string container = LocalizationManager.i.GetText(LString.NOTIF_TITLE_1);
-        container = container.Replace("[x]", _level + string.Empty);
+        string title = LocalizationManager.i.GetText(LString.NOTIF_TITLE_1);
+        title = title.Replace("[x]", _level + string.Empty);
 
-        string containerBody = LocalizationManager.i.GetText(LString.NOTIF_BODY_1);
+        string body = LocalizationManager.i.GetText(LString.NOTIF_BODY_1);
 
         TimeSpan delay = new TimeSpan(6, 23, 0, 0);
-        NotificationBuilder builder = new NotificationBuilder(notif_id, container, containerBody);
+        NotificationBuilder builder = new NotificationBuilder(notif_id, title, body);
         builder
             .setTicker(LocalizationManager.i.GetText(LString.NOTIF_TICKER))
             .setAlertOnlyOnce(true)
