@@ -538,17 +538,17 @@ public class X  {
     public int getCurrentDmg()
     {
         int result = 0;
-        for (int i = 0; i < inventoryItems[0].Length; i++)
+        for (int i = 0; i < inventoryItems[(int)X.InventoryItemType.WeaponPrimary].Length; i++)
         {
-            if (inventoryItems[0][i].stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
+            if (inventoryItems[(int)X.InventoryItemType.WeaponPrimary][i].stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
             {
-                result += convertDMGtoDPS(inventoryItems[0][i].getStatValue(Stats.WeaponPrimaryDmg), inventoryItems[0][i].getEquipItem());
+                result += convertDMGtoDPS(inventoryItems[(int)X.InventoryItemType.WeaponPrimary][i].getStatValue(Stats.WeaponPrimaryDmg), inventoryItems[(int)X.InventoryItemType.WeaponPrimary][i].getEquipItem());
             }
         }
 
-        if (inventoryItems[1][0].stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
+        if (inventoryItems[(int)X.InventoryItemType.WeaponSecondary][0].stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
         {
-            result += convertDMGtoDPS(inventoryItems[1][0].getStatValue(Stats.WeaponPrimaryDmg), inventoryItems[1][0].getEquipItem());
+            result += convertDMGtoDPS(inventoryItems[(int)X.InventoryItemType.WeaponSecondary][0].getStatValue(Stats.WeaponPrimaryDmg), inventoryItems[(int)X.InventoryItemType.WeaponSecondary][0].getEquipItem());
         }
 
         return result;
@@ -558,19 +558,19 @@ public class X  {
     {
         int result = 0;
 
-        for (int i = 0; i < inventoryItems[2].Length; i++)
+        for (int i = 0; i < inventoryItems[(int)X.InventoryItemType.Armor].Length; i++)
         {
-            if (inventoryItems[2][i].stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
+            if (inventoryItems[(int)X.InventoryItemType.Armor][i].stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
             {
-                result += inventoryItems[2][i].getStatValue(Stats.ArmorDefense);
+                result += inventoryItems[(int)X.InventoryItemType.Armor][i].getStatValue(Stats.ArmorDefense);
             }
         }
 
-        for (int i = 0; i < inventoryItems[5].Length; i++)
+        for (int i = 0; i < inventoryItems[(int)X.InventoryItemType.Shield].Length; i++)
         {
-            if (inventoryItems[5][i].stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
+            if (inventoryItems[(int)X.InventoryItemType.Shield][i].stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
             {
-                result += inventoryItems[5][i].getStatValue(Stats.ShieldDefense);
+                result += inventoryItems[(int)X.InventoryItemType.Shield][i].getStatValue(Stats.ShieldDefense);
             }
         }
 
@@ -580,7 +580,7 @@ public class X  {
     public int getCurrentTorque()
     {
         int result = 0;
-        for (int eInvType = 4, i = 0; i < inventoryItems[eInvType].Length; i++)
+        for (int eInvType = (int)X.InventoryItemType.Engine, i = 0; i < inventoryItems[eInvType].Length; i++)
         {
             if (inventoryItems[eInvType][i].stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
             {
