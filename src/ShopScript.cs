@@ -1463,11 +1463,11 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 		{
 			if(optionalData.GetType() == typeof(GameObject[]))
 			{
-				float curTime = modelsAnimation["weapons_leaving"].speed;
+				float curSpeed = modelsAnimation["weapons_leaving"].speed;
 				GameObject[] tmpObjects = (GameObject[])optionalData;
 				GameObject tmpRemoveModel = tmpObjects[0];
 				GameObject tmpShowModel = tmpObjects[1];
-				if(curTime == 1)
+				if(curSpeed == 1)
 				{
 					
 					tmpRemoveModel.transform.parent = shipParentObject.transform;
@@ -1478,7 +1478,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 					modelsAnimation.Play("weapons_leaving");
 					StartCoroutine(checkForAnimationEnd(shipParentObject,"weapons_leaving",optionalData));
 				}
-				else if(curTime == -1)
+				else if(curSpeed == -1)
 				{
 					modelsAnimation["weapons_leaving"].speed = 1;
 					modelsAnimation["weapons_leaving"].time = 0;
@@ -1500,10 +1500,10 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 			}
 			else if(optionalData.GetType() == typeof(GameObject))
 			{
-				float curTime = modelsAnimation["weapons_leaving"].speed;
+				float curSpeed = modelsAnimation["weapons_leaving"].speed;
 				GameObject tmpModel = (GameObject)optionalData;
 							
-				if(curTime == 1)
+				if(curSpeed == 1)
 				{
 					
 				    tmpModel.SetActive(true);
@@ -1512,7 +1512,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 					modelsAnimation.Play("weapons_leaving");
 					StartCoroutine(checkForAnimationEnd(shipParentObject,"weapons_leaving",optionalData));
 				}
-				else if(curTime == -1)
+				else if(curSpeed == -1)
 				{
 					modelsAnimation["weapons_leaving"].speed = 1;
 					modelsAnimation["weapons_leaving"].time = 0;
@@ -1546,7 +1546,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 		}
 		else if(optionalData.GetType() == typeof(GameObject) || optionalData.GetType() == typeof(GameObject[]))
 		{
-			float curTime = modelsAnimation["armor_arriving"].speed;
+			float curSpeed = modelsAnimation["armor_arriving"].speed;
 			bool tmpPlayAnim = false;
 			
 			GameObject tmpRemoveObject = null;
@@ -1570,7 +1570,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 					tmpRemoveObject.SetActive(false);
 					tmpModelParent.SetActive(true);
 				}
-				else if(curTime == 1)
+				else if(curSpeed == 1)
 				{
 					tmpModelParent.SetActive(true);
 					
@@ -1603,7 +1603,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 						tmpModelParent.transform.parent = shipParentObject.transform;
 					}
 			}
-			else if(curTime == 1)
+			else if(curSpeed == 1)
 			{
 				if(tmpRemoveObject != null)
 				{
@@ -1620,7 +1620,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 				modelsAnimation.Play("armor_arriving");
 				StartCoroutine(checkForAnimationEnd(shipParentObject,"armor_arriving",optionalData));
 			}
-			else if(curTime == -1)
+			else if(curSpeed == -1)
 			{
 				modelsAnimation["armor_arriving"].speed = 1;
 				modelsAnimation["armor_arriving"].time = 0;
