@@ -419,7 +419,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 			}
 		}
 		
-		int firstModelIndex = 0;
+		int modelLevel = 0;
 		foreach(string key in shipChangeableModels.Keys)
 		{
 			
@@ -440,8 +440,8 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 						}
 						setShowOutlineObj(model,false);
 						string[] tmpSplits = model.name.Split(new char[]{'_'});
-						firstModelIndex = int.Parse(tmpSplits[tmpSplits.Length - 1]);
-						if(firstModelIndex <= level)
+						modelLevel = int.Parse(tmpSplits[tmpSplits.Length - 1]);
+						if(modelLevel <= level)
 						{
 							model.SetActive(true);
 						}
@@ -464,8 +464,8 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 						}
 						setShowOutlineObj(model,false);
 						string[] tmpSplits = model.name.Split(new char[]{'_'});
-						firstModelIndex = int.Parse(tmpSplits[tmpSplits.Length - 1]);
-						if(firstModelIndex <= level)
+						modelLevel = int.Parse(tmpSplits[tmpSplits.Length - 1]);
+						if(modelLevel <= level)
 						{
 							model.SetActive(true);
 						}
