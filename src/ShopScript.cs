@@ -281,8 +281,8 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 				{
 					
 					int tempValue = 0;
-					bool value =  shopCategoriePrefixToMaxOrder.TryGetValue(tmpArray[i].getShopCategoryPrefix(),out tempValue);
-					if(value)
+					bool found =  shopCategoriePrefixToMaxOrder.TryGetValue(tmpArray[i].getShopCategoryPrefix(),out tempValue);
+					if(found)
 					{
 						if(tmpArray[i].getShopOrder() > tempValue)
 						{
