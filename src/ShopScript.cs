@@ -1709,7 +1709,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 		int maxSpeed = X.i.getMaxSpeed();
 		int torque = 0;
 		int weight = 0;
-		InventoryItem engineItem = X.i.inventoryItems[4][0];
+		InventoryItem engineItem = X.i.inventoryItems[(int)X.InventoryItemType.Engine][0];
 		if(engineItem == item.getItemData())
 		{
 			if(item.getItemData().stateOfCurrentLevelHasFlag(ItemShopState.Purchased))
@@ -1736,7 +1736,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 		InventoryItem selectedInvItem = item.getItemData();
 		bool selectedPurchased = selectedInvItem.stateOfCurrentLevelHasFlag(ItemShopState.Purchased);
 
-		foreach(int categoryIndex in new int[]{0,1})
+		foreach(int categoryIndex in new int[]{(int)X.InventoryItemType.WeaponPrimary,(int)X.InventoryItemType.WeaponSecondary})
 		{
 			InventoryItem[] tmpInvItems = X.i.inventoryItems[categoryIndex];
 			for(int i = 0; i < tmpInvItems.Length; i++)
@@ -1752,7 +1752,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 			}
 		}
 
-		InventoryItem[] armorItems = X.i.inventoryItems[2];
+		InventoryItem[] armorItems = X.i.inventoryItems[(int)X.InventoryItemType.Armor];
 		for(int i = 0; i < armorItems.Length; i++)
 		{
 			if(armorItems[i] == selectedInvItem)
@@ -1765,7 +1765,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 			}
 		}
 
-		InventoryItem[] shieldItems = X.i.inventoryItems[5];
+		InventoryItem[] shieldItems = X.i.inventoryItems[(int)X.InventoryItemType.Shield];
 		for(int i = 0; i < shieldItems.Length; i++)
 		{
 			if(shieldItems[i] == selectedInvItem)
@@ -1786,7 +1786,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 		InventoryItem selectedInvItem = item.getItemData();
 		bool selectedPurchased = selectedInvItem.stateOfCurrentLevelHasFlag(ItemShopState.Purchased);
 
-		InventoryItem[] armorItems = X.i.inventoryItems[2];
+		InventoryItem[] armorItems = X.i.inventoryItems[(int)X.InventoryItemType.Armor];
 		for(int i = 0; i < armorItems.Length; i++)
 		{
 			if(armorItems[i] == selectedInvItem)
@@ -1799,7 +1799,7 @@ public class ShopScript : MonoBehaviour, CustomToggleButtonDelegate, TextWindow.
 			}
 		}
 
-		InventoryItem[] shieldItems = X.i.inventoryItems[5];
+		InventoryItem[] shieldItems = X.i.inventoryItems[(int)X.InventoryItemType.Shield];
 		for(int i = 0; i < shieldItems.Length; i++)
 		{
 			if(shieldItems[i] == selectedInvItem)
