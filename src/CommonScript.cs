@@ -294,7 +294,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 
             if (distance < gunSoundDistance)
             {
-                vol = 1 - (float)distance / (float)gunSoundDistance;
+                vol = 1 - distance / gunSoundDistance;
             }
 
             audioSources[4].PlayOneShot(_audio, vol);
@@ -309,7 +309,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 
             if (distance < activeDistance)
             {
-                vol = 1 - (float)distance / (float)activeDistance;
+                vol = 1 - distance / activeDistance;
             }
 
             audioSources[4].PlayOneShot(_audio, vol);
