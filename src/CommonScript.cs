@@ -253,7 +253,7 @@ public class CommonScript : MonoBehaviour, DialogManagerDelegate, ResultScreenDe
 
         camScript.setDestination(new Vector2(0, Screen.width / 5f));
 
-        GameObject resultObject = (GameObject)GameObject.Instantiate(Resources.Load("prefabs/ui/CreditsText"), new Vector3(Screen.width / 2f, Screen.height, 1), Quaternion.identity);
+        GameObject creditsTextObject = (GameObject)GameObject.Instantiate(Resources.Load("prefabs/ui/CreditsText"), new Vector3(Screen.width / 2f, Screen.height, 1), Quaternion.identity);
 
         glass = GameObject.Find("UI/glass").GetComponent<Glass>();
         segmentGenerator = GameObject.Find("SegmentGenerator").GetComponent<SegmentGenerator>();
