@@ -1050,9 +1050,9 @@ public class ResultScreen : MonoBehaviour {
       
         
 
-        float val = 4;
+        float velocity = 4;
 
-        int d =  (int)Mathf.SmoothDamp(from, to, ref val, 1, 7, lerpT);
+        int d =  (int)Mathf.SmoothDamp(from, to, ref velocity, 1, 7, lerpT);
      
 
         if (d > to) d = to;
