@@ -484,18 +484,18 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 			{
 				changeCameraToShop = false;
 			}
-			float num = Input.GetAxis("Mouse X") * 0.5f;
-			float num2 = Input.GetAxis("Mouse Y") * 0.5f;
+			float mouseDeltaX = Input.GetAxis("Mouse X") * 0.5f;
+			float mouseDeltaY = Input.GetAxis("Mouse Y") * 0.5f;
 			if (skipTouch)
 			{
-				num = 0f;
-				num2 = 0f;
+				mouseDeltaX = 0f;
+				mouseDeltaY = 0f;
 				skipTouch = false;
 			}
-			dTouchX += num * xSpeed * 0.02f;
-			dTouchY -= num2 * ySpeed * 0.02f;
-			camAngularVelocityMovingAverage = new Vector3(0f - (lastAngularVelocity.y * 0.15f + 0.85f * num2), lastAngularVelocity.x * 0.15f + 0.85f * num, 0f);
-			lastAngularVelocity = new Vector3(num, num2, 0f);
+			dTouchX += mouseDeltaX * xSpeed * 0.02f;
+			dTouchY -= mouseDeltaY * ySpeed * 0.02f;
+			camAngularVelocityMovingAverage = new Vector3(0f - (lastAngularVelocity.y * 0.15f + 0.85f * mouseDeltaY), lastAngularVelocity.x * 0.15f + 0.85f * mouseDeltaX, 0f);
+			lastAngularVelocity = new Vector3(mouseDeltaX, mouseDeltaY, 0f);
 			dTouchY = ((!clampPlayerCamera) ? dTouchY : ClampAngle(dTouchY, camAngleMinLimit, camAngleMaxLimit));
 			camRotation = Quaternion.Euler(dTouchY, dTouchX, 0f);
 			camPosition = camRotation * new Vector3(0f, 0f, 0f - distance) + targetLookAt.position;
@@ -524,12 +524,12 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 			{
 				changeCameraToShop = false;
 			}
-			float num3 = Input.GetAxis("Mouse X");
-			float num4 = Input.GetAxis("Mouse Y");
-			dTouchX += num3 * xSpeed * 0.02f;
-			dTouchY -= num4 * ySpeed * 0.02f;
-			camAngularVelocityMovingAverage = new Vector3(0f - (lastAngularVelocity.y * 0.15f + 0.85f * num4), lastAngularVelocity.x * 0.15f + 0.85f * num3, 0f);
-			lastAngularVelocity = new Vector3(num3, num4, 0f);
+			float mouseDeltaX = Input.GetAxis("Mouse X");
+			float mouseDeltaY = Input.GetAxis("Mouse Y");
+			dTouchX += mouseDeltaX * xSpeed * 0.02f;
+			dTouchY -= mouseDeltaY * ySpeed * 0.02f;
+			camAngularVelocityMovingAverage = new Vector3(0f - (lastAngularVelocity.y * 0.15f + 0.85f * mouseDeltaY), lastAngularVelocity.x * 0.15f + 0.85f * mouseDeltaX, 0f);
+			lastAngularVelocity = new Vector3(mouseDeltaX, mouseDeltaY, 0f);
 			dTouchY = ((!clampPlayerCamera) ? dTouchY : ClampAngle(dTouchY, camAngleMinLimit, camAngleMaxLimit));
 			camRotation = Quaternion.Euler(dTouchY, dTouchX, 0f);
 			camPosition = camRotation * new Vector3(0f, 0f, 0f - distance) + targetLookAt.position;
