@@ -228,36 +228,36 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 
 	public static void createTextWindow(Transform theParent, Vector3 position, Vector2 theSize, string theText, string backButtonText)
 	{
-		GameObject gameObject = Instantiate(Resources.Load("prefabs/ui/TextWindow"), position, Quaternion.identity) as GameObject;
-		gameObject.transform.parent = theParent;
-		TextWindow component = gameObject.transform.FindChild("ScrollableArea_Vertical").GetComponent<TextWindow>();
-		component.setWindowSize(theSize);
-		component.initData(theText, backButtonText, false);
+		GameObject windowObject = Instantiate(Resources.Load("prefabs/ui/TextWindow"), position, Quaternion.identity) as GameObject;
+		windowObject.transform.parent = theParent;
+		TextWindow textWindow = windowObject.transform.FindChild("ScrollableArea_Vertical").GetComponent<TextWindow>();
+		textWindow.setWindowSize(theSize);
+		textWindow.initData(theText, backButtonText, false);
 	}
 
 	public TextWindow showSimpleTextWindow(string txt, string buttonTxt)
 	{
-		GameObject gameObject = Instantiate(Resources.Load("prefabs/ui/TextWindow"), new Vector3((float)Screen.width * 0.5f / X.i.ratioW, (float)Screen.height * 0.5f / X.i.ratioW, -500f), Quaternion.identity) as GameObject;
-		TextWindow component = gameObject.transform.FindChild("ScrollableArea_Vertical").GetComponent<TextWindow>();
-		component.initData(txt, buttonTxt, true);
-		return component;
+		GameObject windowObject = Instantiate(Resources.Load("prefabs/ui/TextWindow"), new Vector3((float)Screen.width * 0.5f / X.i.ratioW, (float)Screen.height * 0.5f / X.i.ratioW, -500f), Quaternion.identity) as GameObject;
+		TextWindow textWindow = windowObject.transform.FindChild("ScrollableArea_Vertical").GetComponent<TextWindow>();
+		textWindow.initData(txt, buttonTxt, true);
+		return textWindow;
 	}
 
 	public static void createListWindow(Transform theParent, Vector3 position, Vector2 theSize, List<ListDrawable> _items, string backButtonText)
 	{
-		GameObject gameObject = Instantiate(Resources.Load("prefabs/ui/ListWindow"), position, Quaternion.identity) as GameObject;
-		gameObject.transform.parent = theParent;
-		ListWindow component = gameObject.transform.FindChild("ScrollableArea_Vertical").GetComponent<ListWindow>();
-		component.setWindowSize(theSize);
-		component.initData(_items, backButtonText, false);
+		GameObject windowObject = Instantiate(Resources.Load("prefabs/ui/ListWindow"), position, Quaternion.identity) as GameObject;
+		windowObject.transform.parent = theParent;
+		ListWindow listWindow = windowObject.transform.FindChild("ScrollableArea_Vertical").GetComponent<ListWindow>();
+		listWindow.setWindowSize(theSize);
+		listWindow.initData(_items, backButtonText, false);
 	}
 
 	public void showSettings()
 	{
 		X.playSound(hangarScript.instance.clipButtonClick, 1f);
-		GameObject gameObject = Instantiate(Resources.Load("prefabs/ui/Settings_window"), new Vector3((float)Screen.width * 0.5f / X.i.ratioW, (float)Screen.height * 0.5f / X.i.ratioW, -150f), Quaternion.identity) as GameObject;
-		gameObject.GetComponent<Settings>().showMenuButtons();
-		gameObject.GetComponent<Settings>().isInGameMenu = false;
+		GameObject windowObject = Instantiate(Resources.Load("prefabs/ui/Settings_window"), new Vector3((float)Screen.width * 0.5f / X.i.ratioW, (float)Screen.height * 0.5f / X.i.ratioW, -150f), Quaternion.identity) as GameObject;
+		windowObject.GetComponent<Settings>().showMenuButtons();
+		windowObject.GetComponent<Settings>().isInGameMenu = false;
 	}
 
 	private void showInstructions()
