@@ -560,8 +560,7 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 		}
 		if (rotate)
 		{
-			float y = ((!clampPlayerCamera) ? camPosition.y : Mathf.Clamp(camPosition.y, camPosMinLimit, camPosMaxLimit));
-			camPosition = new Vector3(camPosition.x, y, camPosition.z);
+			camPosition = new Vector3(camPosition.x, ((!clampPlayerCamera) ? camPosition.y : Mathf.Clamp(camPosition.y, camPosMinLimit, camPosMaxLimit)), camPosition.z);
 			averageSpeed = camAngularVelocityMovingAverage * 1.2f;
 			base.transform.rotation = camRotation;
 			base.transform.position = camPosition;
@@ -570,8 +569,7 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 		Vector3 euler = ((!clampPlayerCamera) ? new Vector3(base.transform.eulerAngles.x + averageSpeed.x, base.transform.eulerAngles.y + averageSpeed.y, base.transform.eulerAngles.z + averageSpeed.z) : new Vector3(ClampAngle(base.transform.eulerAngles.x + averageSpeed.x, camAngleMinLimit, camAngleMaxLimit), base.transform.eulerAngles.y + averageSpeed.y, base.transform.eulerAngles.z + averageSpeed.z));
 		base.transform.rotation = Quaternion.Euler(euler);
 		camPosition = base.transform.rotation * new Vector3(0f, 0f, 0f - distance) + targetLookAt.position;
-		float y2 = ((!clampPlayerCamera) ? camPosition.y : Mathf.Clamp(camPosition.y, camPosMinLimit, camPosMaxLimit));
-		camPosition = new Vector3(camPosition.x, y2, camPosition.z);
+		camPosition = new Vector3(camPosition.x, ((!clampPlayerCamera) ? camPosition.y : Mathf.Clamp(camPosition.y, camPosMinLimit, camPosMaxLimit)), camPosition.z);
 		base.transform.position = Vector3.Lerp(base.transform.position, camPosition, Time.deltaTime * 10f);
 	}
 
@@ -585,8 +583,7 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 	{
 		if (parent != null)
 		{
-			Transform transform = parent.transform.FindChild("zoomCamCenter");
-			camChangingToTransform = transform;
+			camChangingToTransform = parent.transform.FindChild("zoomCamCenter");
 		}
 		else
 		{
