@@ -92,10 +92,10 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 	public ShopScript shopScript;
 
 	[HideInInspector]
-	public float camPosMinLimit = 3182.316f;
+	public float camPosMinLimit = camPosBaseMinLimit;
 
 	[HideInInspector]
-	public float camPosMaxLimit = 3187.035f;
+	public float camPosMaxLimit = camPosBaseMaxLimit;
 
 	private bool clampPlayerCamera = true;
 
