@@ -460,10 +460,10 @@ public float getPercent() {
     }
 	
 	private void updateLooping() {	
-		float j = contentLength / 2;
+		float halfContentLength = contentLength / 2;
 				
-		if (Mathf.Abs(ContentContainerOffset.x - j) > (contentLength / 3f) - contentLength / 8f) {
-			ContentContainerOffset = new Vector3((ContentContainerOffset.x + (contentLength / 3f - -16.5f) * (ContentContainerOffset.x > j ? -1f : 1f)), ContentContainerOffset.y, ContentContainerOffset.z);
+		if (Mathf.Abs(ContentContainerOffset.x - halfContentLength) > (contentLength / 3f) - contentLength / 8f) {
+			ContentContainerOffset = new Vector3((ContentContainerOffset.x + (contentLength / 3f - -16.5f) * (ContentContainerOffset.x > halfContentLength ? -1f : 1f)), ContentContainerOffset.y, ContentContainerOffset.z);
 		}
 	}
 	
