@@ -300,7 +300,7 @@ public class InventoryItem : InventoryItemDelegate
 			hangarScript theInstance = hangarScript.instance;
 			
 			//cabine
-			bool available = this.skinTextureSuffix.Equals("_alien") || this.skinTextureSuffix.Equals("_devilram") || this.skinTextureSuffix.Equals("_human");
+			bool isSkullSkin = this.skinTextureSuffix.Equals("_alien") || this.skinTextureSuffix.Equals("_devilram") || this.skinTextureSuffix.Equals("_human");
 			string suffix = this.skinTextureSuffix;
 			Color theColor;
 			if (suffix.Equals(string.Empty)){
@@ -330,7 +330,7 @@ public class InventoryItem : InventoryItemDelegate
 			}
 			
 			//motorBackCover
-			if (available) {
+			if (isSkullSkin) {
 				suffix = "_black";
 			}
 			foreach(MeshRenderer meRend in theInstance.motorArmorMeshRends){
@@ -361,7 +361,7 @@ public class InventoryItem : InventoryItemDelegate
 			hangarScript theInstance = hangarScript.instance;
 			
 			//cabine
-			bool available = this.skinTextureSuffix.Equals("_alien") || this.skinTextureSuffix.Equals("_devilram") || this.skinTextureSuffix.Equals("_human");
+			bool isSkullSkin = this.skinTextureSuffix.Equals("_alien") || this.skinTextureSuffix.Equals("_devilram") || this.skinTextureSuffix.Equals("_human");
 			string suffix = this.skinTextureSuffix;
 			Color theColor;
 			if (suffix.Equals(string.Empty)){
@@ -391,7 +391,7 @@ public class InventoryItem : InventoryItemDelegate
 			}
 			
 			//motorBackCover
-			if (available) {
+			if (isSkullSkin) {
 				suffix = "_black";
 			}
 			foreach(MeshRenderer meRend in theInstance.motorArmorMeshRends){
