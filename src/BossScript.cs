@@ -174,10 +174,10 @@ public class BossScript : MonoBehaviour {
 			center.transform.localPosition = new Vector3(0,
 														 Mathf.SmoothStep(center.transform.localPosition.y,
  																		  0,
- 																		  ((float)time / 2)),
+ 																		  (time / 2)),
 														 0);
 			 Color color = center.GetComponent<Renderer>().materials[1].color;
-			 color.a = (float)time / 2;
+			 color.a = time / 2;
 			 center.GetComponent<Renderer>().materials[1].color = color;
 			yield return new WaitForSeconds(0.05f);
 			time += 0.05f;
@@ -229,7 +229,7 @@ public class BossScript : MonoBehaviour {
 			_transform.position = new Vector3(_transform.position.x,
 											  Mathf.SmoothStep(_transform.position.y,
 											  				   -5400,
-											  				   ((float)time / 30)),
+											  				   (time / 30)),
 											  _transform.position.z);	
 			yield return new WaitForSeconds(0.03f);
 			time += 0.03f;
