@@ -101,9 +101,9 @@ public class BossScript : MonoBehaviour {
 
 	void Update () {
 		if (activeBottomGun && !bPhase2Destroyed) {
-			Vector3 zero = centerBottomGun.transform.eulerAngles;
+			Vector3 previousAngles = centerBottomGun.transform.eulerAngles;
 			centerBottomGun.transform.LookAt(_cmn.player.transform);
-			centerBottomGun.transform.rotation = Quaternion.Euler(0, Mathf.LerpAngle(zero.y, centerBottomGun.transform.eulerAngles.y, _cmn.scaledDelta * 2 ), 180);
+			centerBottomGun.transform.rotation = Quaternion.Euler(0, Mathf.LerpAngle(previousAngles.y, centerBottomGun.transform.eulerAngles.y, _cmn.scaledDelta * 2 ), 180);
 		}
 		
 		if (!centerDestroyed && centerDestructable.health <= 0) {
@@ -136,10 +136,10 @@ public class BossScript : MonoBehaviour {
 		}
 		
 		if (bPhase2 && !bPhase2Destroyed) {
-			bool destroyed = false;
+			bool anyPartAlive = false;
 			
 			if (centerBottomGunPart.health > 0) {
-				destroyed = true;
+				anyPartAlive = true;
 				if (ringDestroyedPhase2 && !centerBottomGunEnrage.activeInHierarchy) {
 					centerBottomGunEnrage.SetActive(true);
 				}
@@ -151,13 +151,13 @@ public class BossScript : MonoBehaviour {
 			ringDestroyedPhase2 = true;
 			foreach (BossRingPartScript part in ringParts) {
 				if (!part.bPhase2Destroyed){
-					destroyed = true;
+					anyPartAlive = true;
 					ringDestroyedPhase2 = false;
 					break;
 				}
 			}
 			
-			if (!destroyed) {
+			if (!anyPartAlive) {
 				bPhase2Destroyed = true;
 				StartCoroutine(DestroyBoss());
 			}
