@@ -266,23 +266,23 @@ public class PlayerUIScript : MonoBehaviour {
 			}
 		}
 		
-		Color _color2 = shield_sprite.color;
+		Color _shieldColor = shield_sprite.color;
 		
 		// Shield sprites show the flash only while some shield remains; otherwise they stay
 		// transparent.
 		if(playerScript.shield > 0)
 		{
-			_color2.a = alpha;
+			_shieldColor.a = alpha;
 		}else
 		{
-			_color2.a = 0;
+			_shieldColor.a = 0;
 		}
 		
 		
 		
-		shield_sprite.color = _color2;
-		shield_sprite_side.color = _color2;
-		shield_sprite_top.color = _color2;
+		shield_sprite.color = _shieldColor;
+		shield_sprite_side.color = _shieldColor;
+		shield_sprite_top.color = _shieldColor;
 		
 		
 		hpClip = hpBar.ClipRect;
