@@ -41,8 +41,8 @@ public class WaveScript : MonoBehaviour {
 	private int cnt;
 
 	private GameObject manager;
-	private GameObject obj;
-	private GameObject _obj;
+	private GameObject spawnedEnemy;
+	private GameObject spawnMarker;
 
 
 	public int formationId=-1;
@@ -98,9 +98,9 @@ public class WaveScript : MonoBehaviour {
 					wave_manager_script.winOnDisable=WinOnDisable;
 					manager.SetActive(false);
 				}
-				obj=new GameObject();
-				_obj=new GameObject();
-				obj.transform.parent=_obj.transform.parent=_transform;
+				spawnedEnemy=new GameObject();
+				spawnMarker=new GameObject();
+				spawnedEnemy.transform.parent=spawnMarker.transform.parent=_transform;
 			}
 		else
 			enabled=false;
@@ -228,23 +228,23 @@ public class WaveScript : MonoBehaviour {
 	}
 	void addEnemy(Vector3 _pos )
 	{
-		_obj.transform.position=_pos;
+		spawnMarker.transform.position=_pos;
 		if (cnt<WAVE_COUNT) 
 			{
-				obj=Pool. Instance.addEnemyFromPool(enemyType,_obj.transform,-1);
-				if(obj!=null)
+				spawnedEnemy=Pool. Instance.addEnemyFromPool(enemyType,spawnMarker.transform,-1);
+				if(spawnedEnemy!=null)
 				{
-					EnemyScript script=obj.GetComponent<EnemyScript>();
+					EnemyScript script=spawnedEnemy.GetComponent<EnemyScript>();
 					script.waveSpeed=waveSpeed;
 					script.setEnemyType(enemyType);
 					script.setOriginRotation(spawnTransform.eulerAngles);
 					script.formationID=formationId;
 					_cmn.formationManager.addToFormation(formationId,bonusType);
 
-					obj.transform.RotateAround(spawnTransform.position,Vector3.up,spawnTransform.eulerAngles.y);
+					spawnedEnemy.transform.RotateAround(spawnTransform.position,Vector3.up,spawnTransform.eulerAngles.y);
 					script.enableCityScript(addCityScript);
 					wave_manager_script.formationId=formationId;
-					wave_manager_script.addEnemy(obj);
+					wave_manager_script.addEnemy(spawnedEnemy);
 				}
 
 			}
