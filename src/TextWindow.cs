@@ -57,12 +57,12 @@ public class TextWindow : MonoBehaviour {
 		var bottomMask 		= 	transform.FindChild("Masks/BottomMask").gameObject;
 		var background 		= 	transform.FindChild("Background").gameObject;
 		tk2dSlicedSprite bgSprite = background.GetComponent<tk2dSlicedSprite>();
-		var topBorderHeight = bgSprite.CurrentSprite.GetBounds().size.y * bgSprite.borderBottom;
-		var bottomBorderHeight = bgSprite.CurrentSprite.GetBounds().size.y * bgSprite.borderTop;
+		var bottomBorderHeight = bgSprite.CurrentSprite.GetBounds().size.y * bgSprite.borderBottom;
+		var topBorderHeight = bgSprite.CurrentSprite.GetBounds().size.y * bgSprite.borderTop;
 		// RESIZE BACKGROUND
 		if (autoHeight){
 			var textHeight = getTextHeight(text);
-			windowSize.y = textHeight + 2 * TEXT_MARGIN + bottomBorderHeight + topBorderHeight;
+			windowSize.y = textHeight + 2 * TEXT_MARGIN + topBorderHeight + bottomBorderHeight;
 			if (textHeight < backCollider.size.y){
 				windowSize.y +=  textHeight;
 			}
@@ -71,7 +71,7 @@ public class TextWindow : MonoBehaviour {
 		container.size = new Vector3(windowSize.x, windowSize.y, container.size.z);
 		bgSprite.dimensions = windowSize;
 		// HOLE 
-		float settingsH = topBorderHeight;
+		float settingsH = bottomBorderHeight;
 		float holePosTopOffset 		= settingsH;
 		float holePosBottomOffset 	= settingsH;
 		float holePosBorder 		= bgSprite.dimensions.y/2f;
@@ -85,7 +85,7 @@ public class TextWindow : MonoBehaviour {
 			scrollAreaY 			= scroll.transform.position.y;
 			// HOLE SIZE
 			bottomMask.transform.localPosition 	= new Vector3(bottomMask.transform.localPosition.x,  holePosBottom + settingsH, bottomMask.transform.localPosition.z);
-			topMask.transform.localPosition 	= new Vector3(topMask.transform.localPosition.x,  holePosBorder - bottomBorderHeight, topMask.transform.localPosition.z);
+			topMask.transform.localPosition 	= new Vector3(topMask.transform.localPosition.x,  holePosBorder - topBorderHeight, topMask.transform.localPosition.z);
 			boxCollider.size 					= new Vector3(container.size.x, UnityEngine.Mathf.Abs(bottomMask.transform.localPosition.y-topMask.transform.localPosition.y), boxCollider.size.z);
 
 		}
