@@ -49,7 +49,7 @@ public class forceField : MonoBehaviour {
 		field_top = _transform.FindChild("Field_force_top").gameObject;
 		field = _transform.FindChild("Field_force").gameObject;
 		_2Dcollider = _transform.FindChild("2D_collider").gameObject;
-	        hackTitle = _transform.FindChild("hackTitle").gameObject.GetComponent<tk2dTextMesh>() as tk2dTextMesh;
+	        hackTitle = _transform.FindChild("hackTitle").gameObject.GetComponent<tk2dTextMesh>();
 
 		// ratioW is recomputed from the current screen width and written back to the shared
 		// CommonScript before it scales the label.
