@@ -168,8 +168,8 @@ public class TextWindow : MonoBehaviour {
 			BoxCollider boxCollider = (BoxCollider)obj;
 			boxCollider.center = new Vector3(boxCollider.center.x - _xOffset/2, boxCollider.center.y - _yOffset/2, boxCollider.center.z);
 		} else if (obj.GetType() == typeof(Transform)){
-			Transform headerGO = (Transform)obj;
-			headerGO.position = new Vector3(headerGO.position.x - _xOffset, headerGO.position.y - _yOffset, headerGO.position.z);
+			Transform transformObj = (Transform)obj;
+			transformObj.position = new Vector3(transformObj.position.x - _xOffset, transformObj.position.y - _yOffset, transformObj.position.z);
 		}
 	}
 }
