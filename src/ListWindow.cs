@@ -167,7 +167,7 @@ public class ListWindow : MonoBehaviour {
                 drawableText.setFormatting((int)(boxCoWidth - (2 * LEFT_TEXT_MARGIN)));
             }else if(drawable is ListDrawableImage){
            
-                ListDrawableImage imageText = (ListDrawableImage)drawable;
+                ListDrawableImage drawableImage = (ListDrawableImage)drawable;
 
                 float boxCoWidth = listCollider.size.x;
 
