@@ -11,12 +11,12 @@ namespace Velnotia.Notifications
     public class ColorUtils
     {
         /// <summary>
-        /// num must be 0–15; any other value indexes outside the digit table and throws.
+        /// digit must be 0–15; any other value indexes outside the digit table and throws.
         /// </summary>
-        private static string GetHex(int num)
+        private static string GetHex(int digit)
         {
             string s = "0123456789ABCDEF";
-            string retv = string.Empty + s[num];
+            string retv = string.Empty + s[digit];
             return retv;
         }
         /// <summary>
@@ -32,15 +32,15 @@ namespace Velnotia.Notifications
             // Integer division and remainder already give whole digits, so Floor and Round change
             // nothing. Example: Color(1, 0.5, 0) gives r=255 as FF, g=127.5 as 127 or 7F, and b=0
             // as 00, so the result is FF7F00.
-            string R = GetHex((int)Mathf.Floor(((int)r / 16)));
-            string G = GetHex((int)Mathf.Round(((int)r % 16)));
+            string redHigh = GetHex((int)Mathf.Floor(((int)r / 16)));
+            string redLow = GetHex((int)Mathf.Round(((int)r % 16)));
 
-            string B = GetHex((int)Mathf.Floor(((int)g / 16)));
-            string C = GetHex((int)Mathf.Round(((int)g % 16)));
-            string D = GetHex((int)Mathf.Floor(((int)b / 16)));
-            string F = GetHex((int)Mathf.Round(((int)b % 16)));
+            string greenHigh = GetHex((int)Mathf.Floor(((int)g / 16)));
+            string greenLow = GetHex((int)Mathf.Round(((int)g % 16)));
+            string blueHigh = GetHex((int)Mathf.Floor(((int)b / 16)));
+            string blueLow = GetHex((int)Mathf.Round(((int)b % 16)));
 
-            string returnedString = R + G + B + C + D + F;
+            string returnedString = redHigh + redLow + greenHigh + greenLow + blueHigh + blueLow;
             return returnedString;
         }
     }
