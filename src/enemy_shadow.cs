@@ -6,23 +6,23 @@ using UnityEngine;
 
 public class enemy_shadow : MonoBehaviour
 {
-	private Transform _trnasofm;
-	private Transform _enemy_trnasofm;
+	private Transform _transform;
+	private Transform _enemy_transform;
 	private Quaternion _null_rot;
 	
 	// Use this for initialization
 	void Start()
 	{
-		_trnasofm = transform;
-		_enemy_trnasofm = _trnasofm.parent.transform;
-		_trnasofm.eulerAngles = new Vector3(105,0,0);
-		_null_rot = _trnasofm.rotation;
+		_transform = transform;
+		_enemy_transform = _transform.parent.transform;
+		_transform.eulerAngles = new Vector3(105,0,0);
+		_null_rot = _transform.rotation;
 	}
 	
 	// Update is called once per frame
 	void Update()
 	{
-		_trnasofm.position = _enemy_trnasofm.position;
-		_trnasofm.rotation = _null_rot;
+		_transform.position = _enemy_transform.position;
+		_transform.rotation = _null_rot;
 	}
 }

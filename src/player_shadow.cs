@@ -5,19 +5,19 @@
 using UnityEngine;
 
 public class player_shadow : MonoBehaviour {
-	private Transform _trnasofm;
-	private Transform _player_trnasofm;
+	private Transform _transform;
+	private Transform _player_transform;
 	
 	// Use this for initialization
 	void Start () 
 	{
-		_trnasofm = transform;
-		_player_trnasofm = CommonScript.Instance.player.transform;
+		_transform = transform;
+		_player_transform = CommonScript.Instance.player.transform;
 	}
 	
 	// Update is called once per frame
 	void Update () 
 	{
-		_trnasofm.position = _player_trnasofm.position;
+		_transform.position = _player_transform.position;
 	}
 }
