@@ -6,7 +6,7 @@ public class EnemyShotScript : MonoBehaviour
 	public float shotSpeed;
 	public GameObject explode;
 	public LayerMask layerMask;
-	Transform _Trnasform;
+	Transform _transform;
 	float timeScale = 1f;
 
 	void Start ()
@@ -16,14 +16,14 @@ public class EnemyShotScript : MonoBehaviour
 
 	void Awake ()
 	{
-		_Trnasform = gameObject.transform;
+		_transform = gameObject.transform;
 		gameObject.AddComponent<cityScript> ();
 	}
 
 	void Update ()
 	{
 		timeScale = CommonScript.Instance.gameTimeScale;
-		Ray checkDoor = Camera.main.ScreenPointToRay (Camera.main.WorldToScreenPoint (_Trnasform.position));
+		Ray checkDoor = Camera.main.ScreenPointToRay (Camera.main.WorldToScreenPoint (_transform.position));
 		if (Physics.Raycast (checkDoor, out rayHit, 100000f, layerMask)) {
 			
 			PlayerScript colliderPlayerScript = rayHit.collider.GetComponent <PlayerScript> ();
@@ -35,22 +35,22 @@ public class EnemyShotScript : MonoBehaviour
 			Destroy ();
 		}
 		//TopWall
-		if (_Trnasform.position.z < -5000f) {
+		if (_transform.position.z < -5000f) {
 			Destroy ();
 		}
 		//EnemyDespawn
-		if (_Trnasform.position.z > 10000f) {
+		if (_transform.position.z > 10000f) {
 			Destroy ();
 		}
 		//Cut Off Horizontal
-		if (_Trnasform.position.x < -10000f) {
+		if (_transform.position.x < -10000f) {
 			Destroy ();
 		}
-		if (_Trnasform.position.x > 10000f) {
+		if (_transform.position.x > 10000f) {
 			Destroy ();
 		}
 		
-		_Trnasform.Translate (0, 0, Time.deltaTime * timeScale * shotSpeed);
+		_transform.Translate (0, 0, Time.deltaTime * timeScale * shotSpeed);
 	}
 
 	void Destroy ()
