@@ -5,7 +5,7 @@ public class DrawPlanetOrbit : MonoBehaviour
 	private LineRenderer lineRenderer;
 	private float orbitalDistance; //your distance away from the center when orbiting.
 	
-	private float semgents = 100f; //number of segments in your circle. The more the smoother the circle.
+	private float segments = 100f; //number of segments in your circle. The more the smoother the circle.
 	
 
 	void Start ()
@@ -15,7 +15,7 @@ public class DrawPlanetOrbit : MonoBehaviour
 		lineRenderer.material.shader = Shader.Find ("Diffuse");
 		lineRenderer.material.SetColor ("_Color", Color.cyan);
 		lineRenderer.useWorldSpace = false;
-		lineRenderer.SetVertexCount ((int) semgents + 1);
+		lineRenderer.SetVertexCount ((int) segments + 1);
 		orbitalDistance = transform.GetChild (0).transform.localPosition.z;
 
 		drawOrbitLines ();
@@ -29,14 +29,14 @@ public class DrawPlanetOrbit : MonoBehaviour
 	{
 		float angle = 0f;
 		
-		for (int i = 0; i < semgents + 1; i++) {
+		for (int i = 0; i < segments + 1; i++) {
 			
 			Vector2 position;
 			position = new Vector2 (Mathf.Sin (Mathf.Deg2Rad * angle) * orbitalDistance,
 				Mathf.Cos (Mathf.Deg2Rad * angle) * orbitalDistance);
 			lineRenderer.SetPosition (i, new Vector3 (position.y, 0, position.x));
 			
-			angle += (360f / semgents);
+			angle += (360f / segments);
 		}
 	}
 
