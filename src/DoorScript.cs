@@ -54,11 +54,11 @@ public class DoorScript : MonoBehaviour
 
 	public void shake ()
 	{
-		float x = Mathf.Abs (CommonScript.Instance.camScript.transform.position.z - _transform.position.z);
-		if (x > soundRange) {
-			x = soundRange;
+		float distance = Mathf.Abs (CommonScript.Instance.camScript.transform.position.z - _transform.position.z);
+		if (distance > soundRange) {
+			distance = soundRange;
 		}
-		gameObject.GetComponent<AudioSource> ().volume = ((soundRange - x) / soundRange);
+		gameObject.GetComponent<AudioSource> ().volume = ((soundRange - distance) / soundRange);
 		gameObject.GetComponent<AudioSource> ().Play ();
 		makeSparks ();
 		CommonScript.Instance.camScript.shakeCam (0.2f, 5f);
