@@ -27,8 +27,8 @@ public class SwipeButtonListController : MonoBehaviour, SwipeButtonListDelegate 
 		scrollArea.setSnapPoints(points);
 	}
 
-	public void setItemsInScroll(tk2dUIItem[] _item){
-		scrollArea.setItemsInScroll(_item);
+	public void setItemsInScroll(tk2dUIItem[] _items){
+		scrollArea.setItemsInScroll(_items);
 	}
 
 	public void setItemsVerticalSpace(int space){
