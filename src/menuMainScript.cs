@@ -237,7 +237,7 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 
 	public TextWindow showSimpleTextWindow(string txt, string buttonTxt)
 	{
-		GameObject windowObject = Instantiate(Resources.Load("prefabs/ui/TextWindow"), new Vector3((float)Screen.width * 0.5f / X.i.ratioW, (float)Screen.height * 0.5f / X.i.ratioW, -500f), Quaternion.identity) as GameObject;
+		GameObject windowObject = Instantiate(Resources.Load("prefabs/ui/TextWindow"), new Vector3(Screen.width * 0.5f / X.i.ratioW, Screen.height * 0.5f / X.i.ratioW, -500f), Quaternion.identity) as GameObject;
 		TextWindow textWindow = windowObject.transform.FindChild("ScrollableArea_Vertical").GetComponent<TextWindow>();
 		textWindow.initData(txt, buttonTxt, true);
 		return textWindow;
@@ -255,7 +255,7 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 	public void showSettings()
 	{
 		X.playSound(hangarScript.instance.clipButtonClick, 1f);
-		GameObject windowObject = Instantiate(Resources.Load("prefabs/ui/Settings_window"), new Vector3((float)Screen.width * 0.5f / X.i.ratioW, (float)Screen.height * 0.5f / X.i.ratioW, -150f), Quaternion.identity) as GameObject;
+		GameObject windowObject = Instantiate(Resources.Load("prefabs/ui/Settings_window"), new Vector3(Screen.width * 0.5f / X.i.ratioW, Screen.height * 0.5f / X.i.ratioW, -150f), Quaternion.identity) as GameObject;
 		windowObject.GetComponent<Settings>().showMenuButtons();
 		windowObject.GetComponent<Settings>().isInGameMenu = false;
 	}
@@ -301,7 +301,7 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 		ListDrawableImage tutorialHealthImage = new ListDrawableImage(tutorialSpritesData, "tutorial_health", new Vector2(146f * theScale, 148f * theScale));
 		tutorialHealthImage.setYOffset(offsetY);
 		list.Add(tutorialHealthImage);
-		createListWindow(base.transform.parent, new Vector3((float)Screen.width * 0.5f / X.i.ratioW, (float)Screen.height * 0.5f / X.i.ratioW, -150f), new Vector2((float)Screen.width * 0.8f / X.i.ratioW, (float)Screen.height * 0.7f / X.i.ratioW), list, LocalizationManager.i.GetText(LString.BACK));
+		createListWindow(base.transform.parent, new Vector3(Screen.width * 0.5f / X.i.ratioW, Screen.height * 0.5f / X.i.ratioW, -150f), new Vector2(Screen.width * 0.8f / X.i.ratioW, Screen.height * 0.7f / X.i.ratioW), list, LocalizationManager.i.GetText(LString.BACK));
 	}
 
 	public void test()
