@@ -387,7 +387,7 @@ public class menuMainScript : MonoBehaviour, GameMenuDelegate, TextWindow.TextWi
 		}
 	}
 
-	private void startGameScene(tk2dUIItem wat)
+	private void startGameScene(tk2dUIItem item)
 	{
 		if (!gameStarted)
 		{

@@ -153,7 +153,7 @@ public class menuMainScript_bak : MonoBehaviour
 		}
 	}
 	
-	private void startGameScene(tk2dUIItem wat)
+	private void startGameScene(tk2dUIItem item)
 	{
 		hangar.GetComponent<hangarScript>().loadScene("gameScene");
 	}
